@@ -1,0 +1,94 @@
+using System;
+using Boo.Lang;
+using UnityEngine;
+
+[Serializable]
+public class DamageTakerHuggableProjectileUnicorn : MonoBehaviour
+{
+    public int hitCounter;
+    public int maxHits = 1;
+    public GameController GC;
+    public GameObject particlePrefab;
+    public UnicornScript uni;
+
+    public void Start()
+    {
+        bool flag = GC;
+        if (flag) { } else
+        {
+            GameObject gameObject = GameObject.FindWithTag("Finish");
+            GC = (GameController) gameObject.GetComponent("GameController");
+        }
+    }
+
+    public void Hit(Vector3 hitNormal)
+    {
+        Hit(hitNormal, 0);
+    }
+
+    /// <summary>
+    /// The counter is raised before the check, so with maxHits 1 only the first hit spawns
+    /// particles, scores and dies. Later hits do nothing.
+    /// </summary>
+    public void Hit(Vector3 hitNormal, int bloodParticleId)
+    {
+        checked { hitCounter += 1; }
+        bool flag = hitCounter <= maxHits;
+        if (flag)
+        {
+            bool flag2 = particlePrefab;
+            if (flag2)
+            {
+                Instantiate(particlePrefab, hitNormal, Quaternion.identity);
+            }
+
+            checked { GC.numHits += 1; }
+            Die();
+        }
+    }
+
+    public void LaserHit(Vector3 hitNormal)
+    {
+        Hit(hitNormal, 0);
+    }
+
+    public void CrossbowHit(Vector3 hitNormal)
+    {
+        Hit(hitNormal, 0);
+    }
+
+    public void SlingShotHit(Vector3 hitNormal)
+    {
+        Hit(hitNormal, 1);
+    }
+
+    public void Die()
+    {
+        // The sound plays before the parent is destroyed.
+        uni.AC.PlaySound(0);
+        Destroy(transform.parent.gameObject);
+    }
+
+    public void OnTriggerEnter(Collider other)
+    {
+        bool flag = other.CompareTag("Damage");
+        if (flag)
+        {
+            // Subtracting (0,-10,1) raises y by 10 and lowers z by 1. For example, local (0,0,0)
+            // gives (0,10,-1).
+            Hit(transform.localPosition - new Vector3(0, -10, 1));
+        } else
+        {
+            bool flag2 = other.CompareTag("Flame");
+            if (flag2)
+            {
+                Hit(transform.localPosition - new Vector3(0, -10, 1));
+            }
+        }
+    }
+
+    public void OnParticleCollision(GameObject other)
+    {
+        Hit(transform.localPosition - new Vector3(0, -10, 1));
+    }
+}
