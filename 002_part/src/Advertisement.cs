@@ -69,10 +69,9 @@ public class Advertisement : MonoBehaviour
 				if (www.error == null)
 						adGUITexture.texture = www.texture;
 
-				// GUITexture insets count y from the bottom, but touch rects are flipped here, for
-				// example inset y 20 height 50 on a 320 screen gives top 250.
-				adHotSpot = new Rect(adGUITexture.pixelInset.x,Screen.height - adGUITexture.pixelInset.y - adGUITexture.pixelInset.height,adGUITexture.pixelInset.width,adGUITexture.pixelInset.height);
-				adButton = new Rect(buyIconGUITexture.pixelInset.x,Screen.height - buyIconGUITexture.pixelInset.y - buyIconGUITexture.pixelInset.height,buyIconGUITexture.pixelInset.width,buyIconGUITexture.pixelInset.height);
+				// GUITexture insets and touches both count y from the bottom.
+				adHotSpot = adGUITexture.pixelInset;
+				adButton = buyIconGUITexture.pixelInset;
 
 				gameController.SendMessage("SetStatusText");
 		}

@@ -207,13 +207,13 @@ public class AimWithRelativeTouch : MonoBehaviour
 					
 				}
 				// A finger that started on the button triggers a reload once it is held past 0.5
-				// s. The flag is cleared on every pass through this branch.
+				// s.
 				if (fingerStartedOnButton[t.fingerId]){
 					//==> Reload
 				  if(!(Time.time- fingerStartTime[t.fingerId] <= 0.5f)){
 				    WeaponController.StartCoroutine_Auto(WeaponController.Reload());
+				    fingerStartedOnButton[t.fingerId] = false;
 				  }
-				  fingerStartedOnButton[t.fingerId] = false;
 				}
 			  }
 					

@@ -34,4 +34,23 @@ public class BOSS : UnityEngine.MonoBehaviour
     public virtual void Main()
     {
     }
+
+    // The bosses override these; a boss that lacks one does nothing there.
+    public virtual void Start() { }
+    public virtual void Update() { }
+    public virtual void OnDrawGizmosSelected() { }
+    public virtual void HurtPlayer() { }
+    public virtual void HurtPlayer(int hurter) { }
+    public virtual System.Collections.IEnumerator StartUpBoss(int bID) { yield break; }
+    public virtual System.Collections.IEnumerator PopUp(int id) { yield break; }
+    public virtual void Darken() { }
+    public virtual System.Collections.IEnumerator Jump() { yield break; }
+    public virtual System.Collections.IEnumerator Toss(float sec) { yield break; }
+    public virtual System.Collections.IEnumerator Toss2(float sec) { yield break; }
+    public virtual void StartUpHuggable() { }
+    public virtual System.Collections.IEnumerator LaunchWave(float spawnRate, int launchCount) { yield break; }
+    public virtual void SwitchState(int newState) { }
+    public virtual void LaunchUnicorn() { }
+    public virtual void DamageAnim() { }
+    public virtual void SpawnZombie() { }
 }

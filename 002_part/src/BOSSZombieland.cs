@@ -31,8 +31,6 @@ public class BOSSZombieland : BOSS
 			GameObject temp = GameObject.FindWithTag("Finish");
 			GC = (GameController)temp.GetComponent("GameController");
 		}
-		
-		StartCoroutine (StartBossBattle());
 	}
 	
 	public override IEnumerator StartBossBattle()

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds a reference to the store manager prefab and does nothing on its own.
+/// Starts the store: creates the store manager from its prefab (named "StoreManager(Clone)").
 /// </summary>
 [System.Serializable]
 public class Bootloader : MonoBehaviour
@@ -10,7 +10,7 @@ public class Bootloader : MonoBehaviour
 		public GameObject StoreManager;
 		public virtual void Start()
 		{
-
+				Instantiate(StoreManager);
 		}
 		public virtual void Main(){}
 }

@@ -253,10 +253,9 @@ public class BuyMenuScroller : MonoBehaviour {
 			
 			transform.position = thisPos;
 			
-			// Snaps exactly onto the target once within 0.001 so busy clears; an exact match
-			// already leaves busy cleared only after a later frame.
+			// Snaps exactly onto the target once within 0.001 (or already on it) so busy clears.
 			if(
-					(currentVal < targetVal && (targetVal - currentVal) < 0.001f) 
+					(currentVal <= targetVal && (targetVal - currentVal) < 0.001f) 
 					|| (currentVal > targetVal && (currentVal - targetVal) < 0.001f)
 			) {
 				currentVal = targetVal;

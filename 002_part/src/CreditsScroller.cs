@@ -144,6 +144,7 @@ public class CreditsScroller : MonoBehaviour {
 					fingerStartPos[touch.fingerId] = touch.position;//the first start pos of the current finger
 					fingerStartTime[touch.fingerId] = Time.time;
 					lastDeltaTime[touch.fingerId] = fingerStartTime[touch.fingerId];
+					fingerYDeltaPos[touch.fingerId] = touch.position.y;//a tap without a move does not flick
 					scrollerStartPos = transform.position.y;
 				} else if(touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary) {//Moving touch
 					
@@ -198,21 +199,21 @@ public class CreditsScroller : MonoBehaviour {
 						DeltaX,
 					    DeltaY;
 					
-					// Positive when the finger moved down; only downward motion under 5 px is
-					// rejected, so any upward swipe counts as a tap.
+					// Positive when the finger moved down; a tap is a touch that moved under 5 px
+					// either way.
 					DeltaX = fingerStartPos[touch.fingerId].y - touch.position.y;//vertical go to web address for credit buttons
 					DeltaY = fingerYDeltaPos[touch.fingerId] - touch.position.y;//vertical scroll menu
 					
 					if(PlayerPrefs.GetInt("Shop") == 0) {//credit menu buttons
-						if(DeltaX < 5f) {//If movement is smaller than 5 px eg. button press instead of swipe
+						if(Mathf.Abs(DeltaX) < 5f) {//If movement is smaller than 5 px eg. button press instead of swipe
 							if(FBCredit.Contains(inputPos)) {
-								StartCoroutine(OpenWebSite("http://www.facebook.com/examplegame"));
+								Application.OpenURL("http://www.facebook.com/examplegame");
 							} else if(TWCredit.Contains(inputPos)) {
 								Application.OpenURL("http://www.twitter.com/examplegame");
 							}
 						}
 					} else {
-						if(DeltaX < 5f) {//If movement is smaller than 5 px eg. button press instead of swipe
+						if(Mathf.Abs(DeltaX) < 5f) {//If movement is smaller than 5 px eg. button press instead of swipe
 							
 							if(BBTShop.Contains(inputPos)){
 								
@@ -227,7 +228,7 @@ public class CreditsScroller : MonoBehaviour {
 					}
 					
 					// A close tap must land on the button, last under 1.5 s and barely move.
-					if(closeButtonRect.Contains(touch.position) && (Time.time - fingerStartTime[touch.fingerId] < 1.5f && DeltaX < 5f)) {//if we touched and held on the we close button we close the menu
+					if(closeButtonRect.Contains(touch.position) && (Time.time - fingerStartTime[touch.fingerId] < 1.5f && Mathf.Abs(DeltaX) < 5f)) {//if we touched and held on the we close button we close the menu
 						StartCoroutine(BackToMainMenu());
 					} else if(Mathf.Abs(DeltaY) > 5f) {//Only accept movement larger than 5 px for flick scroll
 						currentVal  = transform.position.y;

@@ -7,7 +7,7 @@ using UnityEngine;
 public class DEBUGMenu : MonoBehaviour {
   public int w2 = 1;
   public string w2String = "Secondary Weapon: ";
-  public string[] w2Names = new string[9];
+  public string[] w2Names = new string[10];
   public int fs = 1;
   public string fsString = "Force Stage: ";
   public bool boss;
@@ -77,13 +77,14 @@ public class DEBUGMenu : MonoBehaviour {
       // The stage is stored one lower than shown, so "Force Stage: 1" stores 0.
       PlayerPrefs.SetInt("StartAtStage", fs = fs - 1);
       PlayerPrefs.SetInt("DebugStartWithWeapon", w2);
-      // These keys are only ever set here, never removed. A value from an earlier run stays until
-      // it is deleted elsewhere.
+      // The game deletes DebugSkipToBoss once used; god mode is cleared here when it is off.
       if (boss) {
         PlayerPrefs.SetInt("DebugSkipToBoss", 1);
       }
       if (god) {
-        PlayerPrefs.SetInt("DebugGodMode", 0);
+        PlayerPrefs.SetInt("DebugGodMode", 1);
+      } else {
+        PlayerPrefs.DeleteKey("DebugGodMode");
       }
       Application.LoadLevel("Game");
     }

@@ -47,9 +47,9 @@ public class DamageTakerHuggableProjectile : MonoBehaviour
         }
     }
 
-    public void LaserHit(Vector3 hitNormal, int bloodParticleId)
+    public void LaserHit(Vector3 hitNormal)
     {
-        Hit(hitNormal, bloodParticleId);
+        Hit(hitNormal, 0);
     }
 
     public void CrossbowHit(Vector3 hitNormal)

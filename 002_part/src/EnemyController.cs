@@ -15,7 +15,7 @@ public class EnemyController : MonoBehaviour
     
     public int health = 100;
     
-    public bool dead = true;
+    public bool dead = false;
     
     public float speed = 1;
     

@@ -123,8 +123,9 @@ public class MainMenu : MonoBehaviour
 	
 	public virtual IEnumerator Resume (){
 		
-		// Resume does nothing at all in the free edition, not even the click sound.
-		if (PlayerPrefs.GetInt("Full Version") != 0)
+		// On the start menu Resume does nothing in the free edition (no saves), not even the click
+		// sound; the pause menu's Resume always closes the menu.
+		if (PlayerPrefs.GetInt("Full Version") != 0 || !MenuController.startMenu)
 		{
 			MenuController.AC.PlaySound(0);
 			

@@ -211,19 +211,19 @@ public class MainMenuGUI : MonoBehaviour
   {
     Disable(screens[1]);
     Disable(screens[5]);
-    PlayBossBattle(1);
+    PlayBossBattle(2);
   }
   public void Boss4()
   {
     Disable(screens[1]);
     Disable(screens[5]);
-    PlayBossBattle(1);
+    PlayBossBattle(3);
   }
   public void Boss5()
   {
     Disable(screens[1]);
     Disable(screens[5]);
-    PlayBossBattle(1);
+    PlayBossBattle(4);
   }
 
   public void PlayBossBattle(int bossID)

@@ -52,13 +52,13 @@ public class MovieMenuInit : MonoBehaviour
 				}
 		}
 
-		public virtual void PlayLoss()
+		public virtual IEnumerator PlayLoss()
 		{
 				AC.PlaySound(0);
 				string[] mLossArray = new string[]{"end_loss", "BearberShop_loss", "Bearzerker_loss", "Marecraft_loss", "Colbear_loss", "Colbear_loss2", "Zombies_loss"};
-				// Starts all loss movies in the same frame, each in its own player.
+				// Plays the loss movies one after another, each in its own player.
 				foreach (string mLoss in mLossArray) {
-						StartCoroutine(PlayMovie(mLoss));
+						yield return StartCoroutine(PlayMovie(mLoss));
 				}
 
 		}

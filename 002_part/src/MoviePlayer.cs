@@ -32,7 +32,7 @@ public class MoviePlayer : MonoBehaviour
         PlayerPrefs.SetInt(filename, 1);
         iPhoneUtils.PlayMovieURL("/sdcard/data/battlebears1/videos/" + filename, Color.black, iPhoneMovieControlMode.CancelOnTouch);
         // Only the free edition, and only after these two videos, moves on to the credits scene.
-        if (PlayerPrefs.GetInt("IsFree") != 0)
+        if (PlayerPrefs.GetInt("Full Version") == 0)
             if (filename == "Bearzerker_loss.mp4" || filename == "cutScene03_FINAL.mp4")
             {
                 yield return new WaitForSeconds(1);

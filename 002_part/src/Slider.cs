@@ -118,8 +118,9 @@ public class Slider : MonoBehaviour
 	public virtual void Change(float val) {
 		Rect inset;
 		float newX;
-		// Reverse mapping: val 50 with min 10 and max 110 gives x 60. currentValue is left
-		// unchanged.
+		// Reverse mapping: val 50 with min 10 and max 110 gives x 60. currentValue follows, so a
+		// tap without a drag saves the value shown.
+		currentValue = ((int)val);
 		newX = (minPos + (((maxPos - minPos) * ((float) 0.01F)) * val));
 		inset = img.pixelInset;
 		inset.x = newX;

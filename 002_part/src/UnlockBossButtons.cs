@@ -9,9 +9,9 @@ using UnityEngine;
 	public Button[] bossButtons = new Button[5];
 	public virtual void Start ()
 	{
-		// Only when IsFree is 0, which includes a missing key. Key presence unlocks a button, not
+		// Only in the full version (licence flag set). Key presence unlocks a button, not
 		// its value.
-		if (PlayerPrefs.GetInt("IsFree") == 0)
+		if (PlayerPrefs.GetInt("Full Version") != 0)
 		{
 			if (PlayerPrefs.HasKey("Boss1Unlocked"))
 			{

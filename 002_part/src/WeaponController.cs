@@ -342,7 +342,7 @@ public class WeaponController : MonoBehaviour
                     ammoClip[activeWeapon] = clipSize[activeWeapon];
                     if (ammoAmount[activeWeapon] < 0)
                     {
-                        ammoClip[activeWeapon] -= ammoAmount[activeWeapon];
+                        ammoClip[activeWeapon] += ammoAmount[activeWeapon];
                         ammoAmount[activeWeapon] = 0;
                     }
                     RefreshDisplay();

@@ -318,6 +318,10 @@ public class WeaponF : MonoBehaviour
 		}
 	}
 
+	public virtual void Update()
+	{
+	}
+
 	public virtual void Main()
 	{
 	}
