@@ -206,8 +206,7 @@ public class AimWithRelativeTouch : MonoBehaviour
 					fingerStartedOnButton[t.fingerId] = false;
 					
 				}
-				// A finger that started on the button triggers a reload once it is held past 0.5
-				// s.
+				// A finger that started on the button triggers a reload once it is held past 0.5 s.
 				if (fingerStartedOnButton[t.fingerId]){
 					//==> Reload
 				  if(!(Time.time- fingerStartTime[t.fingerId] <= 0.5f)){

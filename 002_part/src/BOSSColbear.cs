@@ -204,6 +204,7 @@ public class BOSSColbear : BOSS
 			DTMouth.on = false;
 			DTLeftEye.on = false;
 			DTRightEye.on = false;
+			if (dead) break;
 
 			boss.animation.Play(animHandCrush);
 			level.animation.Play(animEHandCrush);

@@ -639,13 +639,9 @@ public class BuyMenu : MonoBehaviour
 				GC.avatar.AddUnicornBlood(GC.WeaponController.ammoRestock[11]);
 			}
 
-			// The stored value is the phase-0 selection, not the scroller item id. Selection 4 is
-			// stored as 8, so ShowMenu's case 8 restores item 8 rather than item 9. Selection 10
+			// The stored value is the phase-0 selection, not the scroller item id. Selection 10
 			// or 11 is stored as is, and ShowMenu maps it to item 0 through its default case.
-			if(phaseSelection[0] != 4)
-				PlayerPrefs.SetInt("BuyMenuLastItem", phaseSelection[0]);
-			else
-				PlayerPrefs.SetInt("BuyMenuLastItem", 8);
+			PlayerPrefs.SetInt("BuyMenuLastItem", phaseSelection[0]);
 			
 			
 			// The standard weapon (slot 0) gets 9999 added, so it is refilled on every purchase

@@ -87,6 +87,10 @@ public class GameController : MonoBehaviour {
 	
 	
 	public void Awake() {
+		// The time scale is restored here in case the scene was left while paused with
+		// timeScale 0 (as a new game from the pause menu does), in either build.
+		if(!(Time.timeScale >= 1)) {Time.timeScale = 1;}
+		
 		// In the full version, survival is chosen only if it is unlocked and the menu set the
 		// Survival key. The key is always deleted, so the choice is consumed once.
 		if(PlayerPrefs.GetInt("Full Version")!=0) {
@@ -99,10 +103,6 @@ public class GameController : MonoBehaviour {
 				survivalMode = false;
 				PlayerPrefs.DeleteKey("Survival");
 			}
-			// The time scale is restored here in case the scene was left while paused with
-			// timeScale 0.
-			if(!(Time.timeScale >= 1)) {Time.timeScale = 1;}
-			
 			if(PlayerPrefs.GetInt("Zombie") == 1) {
 				enemyPrefabs = new GameObject[2];
 				enemyPrefabs[0] = (GameObject)Resources.Load("Enemies/ZombieSurvival1", typeof(GameObject));
@@ -767,7 +767,7 @@ public class GameController : MonoBehaviour {
 		Fader.StartCoroutine(Fader.FadeOut());
 		Weapon.Disable();
 		
-		Destroy(enemyGroup);
+		Destroy(enemyGroup.gameObject);
 		
 		yield return new WaitForSeconds (1.5f);
 		

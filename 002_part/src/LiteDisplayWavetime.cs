@@ -44,8 +44,8 @@ public class LiteDisplayWavetime : MonoBehaviour
                 timeLeft = 0;
             }
             TimeSpan timeSpan = TimeSpan.FromSeconds(timeLeft);
-            // Only the seconds field is shown, so 120 s displays as "00" and 90 s as "30".
-            guiText.text = string.Format("{0:00}", timeSpan.Seconds);
+            // Minutes and seconds, so 120 s displays as "2:00" and 90 s as "1:30".
+            guiText.text = string.Format("{0}:{1:00}", timeSpan.Minutes, timeSpan.Seconds);
 
             // At 40 s left the huge wave starts, at 22 s the giant spawns, and at 4 s the game is
             // lost; each of these fires only once, guarded by its flag.
