@@ -10,7 +10,6 @@ using Xunit;
 public class BossTests
 {
 	// Stage order of the bosses (1 Bearbershop, 2 Bearzerker, 3 Marecraft, 4 Colbear, 5 Zombieland).
-	static readonly string[] Bosses = { "BossBearbershop", "BossBearzerker", "BossMarecraft", "BossColbear", "BossZombieland" };
 
 	static GameObject Child(GameObject parent, string name, Vector3 localPos)
 	{
@@ -234,12 +233,10 @@ public class BossTests
 		}
 		GameScene.Register(s =>
 		{
-			s.GC.bossPrefabNames = (string[])Bosses.Clone();
-			s.Level.gameObject.name = "SCENE";
 			Laser(s);
 		});
 		Host.RegisterResource("Landscapes/" + GameScene.StagePrefabNames[3], ColbearLandscape());
-		Host.RegisterResource("Bosses/" + Bosses[stage - 1], bossPrefab);
+		Host.RegisterResource("Bosses/" + GameScene.BossPrefabNames[stage - 1], bossPrefab);
 		Host.LoadScene("Game");
 	}
 
@@ -301,8 +298,8 @@ public class BossTests
 		PlayerPrefs.SetInt("DualTouch", 0);
 		PlayerPrefs.SetInt("StartAtStage", stage - 1);
 		PlayerPrefs.SetInt("BossBattle", 1);
-		GameScene.Register(s => s.GC.bossPrefabNames = (string[])Bosses.Clone());
-		Host.RegisterResource("Bosses/" + Bosses[stage - 1], bossPrefab);
+		GameScene.Register();
+		Host.RegisterResource("Bosses/" + GameScene.BossPrefabNames[stage - 1], bossPrefab);
 		Host.LoadScene("Game");
 	}
 

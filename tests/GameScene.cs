@@ -27,7 +27,7 @@ public static class GameScene
 {
 	public const string PauseMenuPath = "ALL/GUI/PauseMenu";
 	public const string BuyMenuName = "BuyMenu";
-	public static readonly string[] BossPrefabNames = { "BossColbear", "BossBearbershop", "BossBearzerker", "BossMarecraft", "BossZombieland" };
+	public static readonly string[] BossPrefabNames = { "BossBearbershop", "BossBearzerker", "BossMarecraft", "BossColbear", "BossZombieland" };
 	public static readonly string[] StagePrefabNames = { "LandscapeStage1", "LandscapeStage2", "LandscapeStage3", "LandscapeStage4", "LandscapeStage5" };
 	public const int EnemyLayer = 8, LevelLayer = 9;
 
@@ -128,7 +128,7 @@ public static class GameScene
 		GUIText scoreText = (GUIText)scoreGO.AddComponent(typeof(GUIText));
 
 		// ---- level: spawn points in front of the player (negative z), giant waypoints, enemy group
-		GameObject levelGO = new GameObject("Level");
+		GameObject levelGO = new GameObject("SCENE");
 		s.Level = (LevelController)Inspect(levelGO.AddComponent(typeof(LevelController)));
 		s.Level.spawnpoints = new Transform[5];
 		for (int i = 0; i < 5; i++)
@@ -259,7 +259,7 @@ public static class GameScene
 		gc.movieNames = new[] { "cutScene01_FINAL.mp4", "cutScene02_FINAL.mp4", "cutScene03_FINAL.mp4", "cutScene04_FINAL.mp4", "cutScene05_FINAL.mp4", "cutScene06_FINAL.mp4", "" };
 		// Index 0 introduces the slingshot (stage 1, wave 3); index s comes before the boss of stage s.
 		gc.bossMovieNames = new[] { "huggable.mp4", "boss01.mp4", "boss02.mp4", "boss03.mp4", "boss04.mp4", "boss05.mp4" };
-		gc.deathMovieNames = new[] { "LoseCutScenes.mp4", "Colbear_loss.mp4", "Bearbershop_loss.mp4", "Bearzerker_loss.mp4", "Marecraft_loss.mp4", "Zombie_loss.mp4", "Marecraft_loss2.mp4" };
+		gc.deathMovieNames = new[] { "end_loss.mp4", "BearberShop_loss.mp4", "Bearzerker_loss.mp4", "Marecraft_loss.mp4", "Colbear_loss.mp4", "Zombies_loss.mp4", "Colbear_loss2.mp4" };
 		GameObject moviePlayer = Host.Prefab("MoviePlayer");
 		Inspect(moviePlayer.AddComponent(typeof(MoviePlayer)));
 		gc.moviePlayerPrefab = moviePlayer;

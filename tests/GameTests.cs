@@ -228,7 +228,7 @@ public class GameTests
 		float accuracy = Mathf.Min(1f, (float)gc.totalNumHits / gc.totalNumShotsFired);
 		Assert.Equal(new[] { "SubmitScore " + score, "SubmitScore2 " + (score * accuracy + gc.totalNumHeadshots), "SubmitScore3 " + gc.totalNumHeadshots }, GameScene.Current.Leaderboard.Calls);
 		Assert.Equal("" + score, es.numKilled.text);
-		Assert.Contains(Host.MoviesPlayed, m => m.EndsWith("Zombie_loss.mp4"));
+		Assert.Contains(Host.MoviesPlayed, m => m.EndsWith("Zombies_loss.mp4"));
 		Host.Run(4);
 		Host.Tap(new Vector2(400, 240));
 		Assert.True(Host.RunUntil(() => Host.LoadedLevel == "MainMenu", 10));
@@ -250,7 +250,7 @@ public class GameTests
 		Assert.True(Host.RunUntil(() => Host.LoadedLevel == "MainMenu", 20));
 		Assert.Equal(3 + 5, PlayerPrefs.GetInt("StatsNumSpawned"));
 		Assert.Equal(new[] { 1, 1, 0, 100 }, new[] { "SaveGameExists", "SaveStage", "SaveWave", "SaveHealth" }.Select(PlayerPrefs.GetInt));
-		Assert.Contains(Host.MoviesPlayed, m => m.EndsWith("LoseCutScenes.mp4"));
+		Assert.Contains(Host.MoviesPlayed, m => m.EndsWith("end_loss.mp4"));
 
 		// Won: continued before the boss of the last stage.
 		PlayerPrefs.SetInt("SaveStage", 5);

@@ -507,8 +507,8 @@ public class GameController : MonoBehaviour {
 				
 				WeaponController.ChangeSecondaryWeapon(9);
 				
-				WeaponController.ammoClip[8] = 2;				
-				WeaponController.ammoAmount[8] = 9999;
+				WeaponController.ammoClip[9] = 2;				
+				WeaponController.ammoAmount[9] = 9999;
 				
 				break;
 		}

@@ -6,6 +6,8 @@ using System.Collections;
 [System.Serializable]
 public class MoveOMatic : MonoBehaviour
 {
+	protected bool verticalOnZ;
+
 	public IEnumerator Move(Transform obj, float from, float to, float time, bool vertical)
 	{
 		float start = Time.realtimeSinceStartup;
@@ -14,7 +16,9 @@ public class MoveOMatic : MonoBehaviour
 		{
 			t = time > 0 ? Mathf.Clamp01((Time.realtimeSinceStartup - start) / time) : 1;
 			Vector3 pos = obj.position;
-			if (vertical)
+			if (vertical && verticalOnZ)
+				pos.z = Mathf.Lerp(from, to, t);
+			else if (vertical)
 				pos.y = Mathf.Lerp(from, to, t);
 			else
 				pos.x = Mathf.Lerp(from, to, t);

@@ -1,25 +1,13 @@
 using UnityEngine;
 using System.Collections;
 
-// MoveOMatic for the menus: slides a transform on x, or on z when vertical (the 3D main menu of
-// MainMenuGUI lies in the x-z plane), in the given seconds of real time.
+// MoveOMatic for the menus: a vertical move slides on z, as the 3D main menu of MainMenuGUI lies
+// in the x-z plane.
 [System.Serializable]
-public class MoveOMaticGUIMenu : MonoBehaviour
+public class MoveOMaticGUIMenu : MoveOMatic
 {
-	public IEnumerator Move(Transform obj, float from, float to, float time, bool vertical)
+	public MoveOMaticGUIMenu()
 	{
-		float start = Time.realtimeSinceStartup;
-		float t = 0;
-		while (t < 1)
-		{
-			t = time > 0 ? Mathf.Clamp01((Time.realtimeSinceStartup - start) / time) : 1;
-			Vector3 pos = obj.position;
-			if (vertical)
-				pos.z = Mathf.Lerp(from, to, t);
-			else
-				pos.x = Mathf.Lerp(from, to, t);
-			obj.position = pos;
-			yield return null;
-		}
+		verticalOnZ = true;
 	}
 }
