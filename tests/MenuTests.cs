@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -46,6 +49,9 @@ public class MenuTests
 		return t;
 	}
 
+	// The buttons of the last menu built, by name.
+	static Dictionary<string, Button> B = new Dictionary<string, Button>();
+
 	// A menu button 80x30 px at (x, y) (from the bottom left) that sends message to target.
 	static Button Btn(GameObject parent, string name, GameObject target, string message, float x, float y)
 	{
@@ -58,12 +64,61 @@ public class MenuTests
 		b.imgUp = Tex(go, name + "Up", r);
 		b.imgDown = Tex(go, name + "Down", r);
 		b.imgGrey = Tex(go, name + "Grey", r);
-		return b;
+		return B[name] = b;
 	}
 
 	static Vector2 Centre(Button b) { return new Vector2(b.activeAreaRect.x + 40, b.activeAreaRect.y + 15); }
 
 	static void Tap(Button b) { Host.Tap(Centre(b)); }
+
+	// Taps the named buttons in turn ("^Name" clicks it with the mouse), 1.2 s apart (a menu slide takes a second).
+	static void Taps(string names, Func<string, Vector2> at)
+	{
+		foreach (string n in names.Split(' '))
+		{
+			if (n[0] == '^')
+				Host.ClickMouse(at(n.Substring(1)));
+			else
+				Host.Tap(at(n));
+			Host.Run(1.2f);
+		}
+	}
+
+	// Prefs before the menu loads: "full" (the test's licence flag), "Key=V".
+	static void Given(string prefs)
+	{
+		foreach (string g in prefs.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+			if (g == "full")
+				PlayerPrefs.SetInt("Full Version", 1);
+			else
+				PlayerPrefs.SetInt(g.Split('=')[0], int.Parse(g.Split('=')[1]));
+	}
+
+	// The result: "@Level" loaded, "quit", "Key=V" or "Key=-" (no key) in the prefs, "+movie" or
+	// "-movie" played or not, "stay" (no level loaded), else a screen condition that screen names.
+	static void Expect(string result, Func<string, bool> screen)
+	{
+		foreach (string e in result.Split(' '))
+		{
+			string[] kv = e.Split('=');
+			if (e[0] == '@')
+				Assert.True(Host.RunUntil(() => Host.LoadedLevel == e.Substring(1), 20), e);
+			else if (e == "quit")
+				Assert.True(Host.RunUntil(() => Host.QuitRequested, 5), e);
+			else if (e == "stay")
+			{
+				Host.Run(3);
+				Assert.Empty(Host.LevelsLoaded);
+			}
+			else if (kv.Length == 2)
+				Assert.Equal(e, kv[0] + "=" + (PlayerPrefs.HasKey(kv[0]) ? PlayerPrefs.GetInt(kv[0]).ToString() : "-"));
+			else if (e[0] == '+' || e[0] == '-')
+				Assert.True(Host.RunUntil(() => Host.MoviesPlayed.Exists(f => f.EndsWith(e.Substring(1))), e[0] == '+' ? 5 : 0) == (e[0] == '+'), e);
+			else
+				Assert.True(Host.RunUntil(() => screen(e), 5), e);
+		}
+		Assert.Empty(Host.Errors);
+	}
 
 	class Menu
 	{
@@ -72,9 +127,6 @@ public class MenuTests
 		public NewGameMenu New;
 		public Options Opt;
 		public SavePromptScreen Prompt;
-		public Button NewGame, Continue, Options, Credits, Shop, Zombie, Movies, Quit;
-		public Button Story, Bosses, Survival, Info, Back, Easy, Medium, Hard, Style, Return, ReturnToMain;
-		public Button[] Boss = new Button[5];
 		public Slider Sound, Music;
 		public AudioSource Tune;
 		public AudioController AC;
@@ -85,6 +137,7 @@ public class MenuTests
 	static Menu BuildMenu(GameObject root, bool startMenu)
 	{
 		Menu m = new Menu();
+		B = new Dictionary<string, Button>();
 		m.MC = Add<MenuController>(root);
 		m.MC.startMenu = startMenu;
 		m.MC.MoM = Add<MoveOMaticGUIMenu>(root);
@@ -98,23 +151,16 @@ public class MenuTests
 		m.Main.MenuController = m.MC;
 		m.Main.buttons = Add<ButtonProcessor>(main);
 		m.Main.mouse = Add<MouseControl>(main);
-		m.NewGame = Btn(main, "NewGame", main, "NewGame", 20, 250);
-		m.Continue = Btn(main, "Continue", main, "Resume", 20, 210);
-		m.Options = Btn(main, "Options", main, "SpawnOptionsMenu", 20, 170);
-		m.Credits = Btn(main, "Credits", main, "Credits", 20, 130);
-		m.Shop = Btn(main, "OpenFeint", main, "", 20, 90);
-		m.Zombie = Btn(main, "Zombie", main, "PlayZombieSurvival", 20, 50);
-		m.Movies = Btn(main, "Movies", main, "PlayAllMovies", 20, 10);
-		m.Quit = Btn(main, "Quit", main, "QuitGame", 380, 10);
-		m.Main.buttons.buttonArray = new[] { m.NewGame, m.Continue, m.Options, m.Credits, m.Shop, m.Zombie, m.Movies, m.Quit };
+		m.Main.buttons.buttonArray = new[] { Btn(main, "NewGame", main, "NewGame", 20, 250), Btn(main, "Continue", main, "Resume", 20, 210),
+			Btn(main, "Options", main, "SpawnOptionsMenu", 20, 170), Btn(main, "Credits", main, "Credits", 20, 130), Btn(main, "OpenFeint", main, "", 20, 90),
+			Btn(main, "Zombie", main, "PlayZombieSurvival", 20, 50), Btn(main, "Movies", main, "PlayAllMovies", 20, 10), Btn(main, "Quit", main, "QuitGame", 380, 10) };
 		m.Main.mouse.buttonArray = m.Main.buttons.buttonArray;
 		m.Main.allMovies = Child(main, "AllMovies");
 		m.Main.OpenFeintStuff = Child(main, "OpenFeintStuff");
 		m.Main.MainMenuGO = main;
-		m.Main.zombieSurvivalButton = m.Zombie;
-		m.Main.playMovieButton = m.Movies;
-		m.Main.shop = m.Shop;
-		m.Main.OpenFeintButton = m.Shop;
+		m.Main.zombieSurvivalButton = B["Zombie"];
+		m.Main.playMovieButton = B["Movies"];
+		m.Main.shop = m.Main.OpenFeintButton = B["OpenFeint"];
 		Rect shopRect = new Rect(20, 90, 80, 30);
 		m.Main.shopText = new[] { Tex(main, "ShopUp", shopRect), Tex(main, "ShopDown", shopRect) };
 		m.Main.OFTexture = new[] { Tex(main, "OFUp", shopRect), Tex(main, "OFDown", shopRect) };
@@ -126,32 +172,25 @@ public class MenuTests
 		m.Main.NewGameMenu = m.New;
 		m.New.buttons = Add<ButtonProcessor>(ng);
 		m.New.mouse = Add<MouseControl>(ng);
-		m.Story = Btn(ng, "Story", ng, "ShowDifficulty", 130, 250);
-		m.Bosses = Btn(ng, "Bosses", ng, "ShowBossTrials", 130, 210);
-		m.Survival = Btn(ng, "Survival", ng, "PlaySurvival", 130, 170);
-		Button zombie = Btn(ng, "ZombieSurvival", ng, "PlayZombieSurvival", 130, 130);
-		m.Info = Btn(ng, "Info", ng, "Info", 130, 90);
-		m.Back = Btn(ng, "Back", ng, "Back", 130, 50);
-		m.New.buttons.buttonArray = new[] { m.Story, m.Bosses, m.Survival, zombie, m.Info, m.Back };
+		m.New.buttons.buttonArray = new[] { Btn(ng, "Story", ng, "ShowDifficulty", 130, 250), Btn(ng, "Bosses", ng, "ShowBossTrials", 130, 210),
+			Btn(ng, "Survival", ng, "PlaySurvival", 130, 170), Btn(ng, "ZombieSurvival", ng, "PlayZombieSurvival", 130, 130),
+			Btn(ng, "Info", ng, "Info", 130, 90), Btn(ng, "Back", ng, "Back", 130, 50) };
 		m.New.mouse.buttonArray = m.New.buttons.buttonArray;
-		m.New.survivalButton = m.Survival;
+		m.New.survivalButton = B["Survival"];
 		m.New.MoviePlayer = Add<MoviePlayer>(Child(ng, "MoviePlayer"));
 		m.New.difficultyFoldout = Child(ng, "DifficultyFoldout");
 		m.New.difficultyButtons = Add<ButtonProcessor>(m.New.difficultyFoldout);
-		m.Easy = Btn(m.New.difficultyFoldout, "Easy", ng, "PlayEasy", 20, 250);
-		m.Medium = Btn(m.New.difficultyFoldout, "Medium", ng, "PlayMedium", 20, 210);
-		m.Hard = Btn(m.New.difficultyFoldout, "Hard", ng, "PlayHard", 20, 170);
-		m.New.difficultyButtons.buttonArray = new[] { m.Easy, m.Medium, m.Hard };
+		m.New.difficultyButtons.buttonArray = new[] { Btn(m.New.difficultyFoldout, "Easy", ng, "PlayEasy", 20, 250),
+			Btn(m.New.difficultyFoldout, "Medium", ng, "PlayMedium", 20, 210), Btn(m.New.difficultyFoldout, "Hard", ng, "PlayHard", 20, 170) };
 		m.New.bossFoldout = Child(ng, "BossFoldout");
 		m.New.bossButtons = Add<ButtonProcessor>(m.New.bossFoldout);
+		Button[] boss = new Button[5];
 		for (int i = 0; i < 5; i++)
 		{
-			m.Boss[i] = Btn(m.New.bossFoldout, "Boss" + (i + 1), ng, "Boss" + (i + 1), 20, 250 - 40 * i);
-			m.Boss[i].isGrey = true;
+			boss[i] = Btn(m.New.bossFoldout, "Boss" + (i + 1), ng, "Boss" + (i + 1), 20, 250 - 40 * i);
+			boss[i].isGrey = true;
 		}
-		m.New.bossButtons.buttonArray = m.Boss;
-		m.New.bossIButtons = m.Boss;
-		Add<UnlockBossButtons>(ng).bossButtons = m.Boss;
+		m.New.bossButtons.buttonArray = m.New.bossIButtons = Add<UnlockBossButtons>(ng).bossButtons = boss;
 		LevelSelectorAndGodModeButtons levels = Add<LevelSelectorAndGodModeButtons>(ng);
 		levels.NewLevelScript = m.New;
 		levels.buttons = m.New.buttons;
@@ -162,10 +201,8 @@ public class MenuTests
 		m.Opt.MenuController = m.MC;
 		m.Opt.buttons = Add<ButtonProcessor>(opt);
 		m.Opt.mouse = Add<MouseControl>(opt);
-		m.Style = Btn(opt, "Style", opt, "ToggleStyle", 250, 250);
-		m.ReturnToMain = Btn(opt, "ReturnToMainMenu", opt, "ReturnToMainMenu", 250, 90);
-		m.Return = Btn(opt, "Return", opt, "Return", 250, 50);
-		m.Opt.buttons.buttonArray = new[] { m.Style, m.ReturnToMain, m.Return };
+		m.Opt.buttons.buttonArray = new[] { Btn(opt, "Style", opt, "ToggleStyle", 250, 250),
+			Btn(opt, "ReturnToMainMenu", opt, "ReturnToMainMenu", 250, 90), Btn(opt, "Return", opt, "Return", 250, 50) };
 		m.Opt.mouse.buttonArray = m.Opt.buttons.buttonArray;
 		m.Opt.sliders = Add<SliderProcessor>(opt);
 		m.Sound = SliderAt(opt, "Sound", "PrefsSound", 170);
@@ -225,11 +262,10 @@ public class MenuTests
 		Host.RegisterResource("ALL/GUI/FadeOut", fadeOut);
 	}
 
-	static void StartMainMenu(bool fullVersion)
+	static void StartMainMenu(string given)
 	{
 		Host.Reset();
-		if (fullVersion)
-			PlayerPrefs.SetInt("Full Version", 1);
+		Given(given);
 		RegisterMainMenu();
 		Host.LoadScene("MainMenu");
 		Host.Step();
@@ -237,13 +273,24 @@ public class MenuTests
 
 	static bool Shows(ButtonProcessor screen) { return Host.RunUntil(() => screen.inputOK, 5); }
 
+	static Vector2 At(string button) { return Centre(B[button]); }
+
+	// The menu's screens as Expect names them: "new" (takes input) or "prompt" (shown).
+	static bool MenuShows(string screen)
+	{
+		return screen == "prompt" ? M.Prompt.shown : M.New.buttons.inputOK;
+	}
+
 	// ---- the 3D main menu (MainMenuGUI): seven screens of GUIButtons (80x30 px areas)
 
 	static GameObject[] GUIScreens;
 	static AudioSource GUITune;
 
+	static Dictionary<string, Vector2> GUIAt = new Dictionary<string, Vector2>();
+
 	static GameObject GUIBtn(GameObject screen, GameObject target, string name, float x, float y)
 	{
+		GUIAt[name] = new Vector2(x + 40, y + 15);
 		GameObject go = Child(screen, name);
 		GUIButton b = Add<GUIButton>(go);
 		b.target = target;
@@ -253,7 +300,22 @@ public class MenuTests
 		return go;
 	}
 
-	static void TapGUI(float x, float y) { Host.Tap(new Vector2(x + 40, y + 15)); }
+	static void StartGUIMenu(string given)
+	{
+		Host.Reset();
+		Given(given);
+		RegisterGUIMenu();
+		Host.LoadScene("MainMenu");
+		Host.Step();
+	}
+
+	// The GUI menu's screens as Expect names them: "s1" mode select in front, "s2" options in front,
+	// "s3" save prompt shown, "off3" save prompt hidden.
+	static bool GUIShows(string screen)
+	{
+		Vector3 p = GUIScreens[screen[screen.Length - 1] - '0'].transform.position;
+		return screen == "off3" ? !GUIScreens[3].active : screen == "s3" ? GUIScreens[3].active : screen == "s2" ? p.z == 0 : p.x == 400;
+	}
 
 	static void RegisterGUIMenu()
 	{
@@ -308,7 +370,7 @@ public class MenuTests
 
 	// ---- the pause menu in the Game scene (tests/GameScene.cs), its menu prefab built by BuildMenu
 
-	static GameScene.Objects StartPausedGame(bool fullVersion)
+	static GameScene.Objects StartPausedGame(bool fullVersion, Action beforePause = null)
 	{
 		Host.Reset();
 		if (fullVersion)
@@ -323,6 +385,7 @@ public class MenuTests
 		GameScene.Objects s = GameScene.Current;
 		Host.Step();
 		Assert.True(Host.RunUntil(() => !s.Pause.deactivated, 30));
+		beforePause?.Invoke();
 		Host.Tap(new Vector2(780, 460));
 		Assert.True(s.Pause.on);
 		Assert.Equal(0f, Time.timeScale);
@@ -340,39 +403,65 @@ public class MenuTests
 	[Fact]
 	public void Job2_MainMenuGreysContinueGoesToNewGameAndBackAndLeavesForCredits()
 	{
-		StartMainMenu(true);
+		StartMainMenu("full");
 		Assert.True(M.Tune.isPlaying);
-		Assert.True(M.Continue.isGrey);
-		Tap(M.Continue);
-		Host.Run(2);
+		Assert.True(B["Continue"].isGrey);
+		Taps("Continue", At);
 		Assert.Equal("MainMenu", Host.LoadedLevel);
 
-		Tap(M.NewGame);
+		Host.Tap(At("NewGame"));
 		Assert.True(M.AC.audio.isPlaying);
 		Assert.True(Shows(M.New.buttons));
 		Assert.False(M.Main.buttons.inputOK);
 		Assert.Equal(-1f, M.MC.transform.position.x, 3);
 
-		Tap(M.Back);
+		Taps("Back", At);
 		Assert.True(Shows(M.Main.buttons));
 		Assert.False(M.New.buttons.inputOK);
 		Assert.Equal(0f, M.MC.transform.position.x, 3);
 
-		Tap(M.Credits);
+		Taps("Credits", At);
 		Assert.True(Host.RunUntil(() => Host.LoadedLevel == "Credits", 10));
 		Assert.False(M.Tune.isPlaying);
 		Assert.Empty(Host.Errors);
 	}
 
+	// Every other button of the main menu (job 2) and of the new-game screen (job 3).
+	[Theory]
+	[InlineData("full SaveGameExists=1", "Continue", "@Game")]
+	[InlineData("full SaveGameExists=1", "NewGame", "prompt")]
+	[InlineData("", "NewGame", "@Game")]
+	[InlineData("", "OpenFeint", "@Credits Shop=1")]
+	[InlineData("full SaveGameExists=1 SaveStage=3 Weapon4Unlocked=1", "Zombie", "@Game Survival=1 Difficulty=1 Zombie=1 SaveGameExists=- SaveStage=- Weapon4Unlocked=-")]
+	[InlineData("full", "Movies", "@PlayAllMovies")]
+	[InlineData("full", "^Quit", "quit")]
+	[InlineData("full tutorialDone=1", "NewGame Story Easy", "@Game Difficulty=0 -tutorial.m4v +cutScene01_FINAL.mp4")]
+	[InlineData("full", "NewGame Story Hard", "@Game Difficulty=2")]
+	[InlineData("full SaveStage=3", "NewGame Survival", "@Game Survival=1 Difficulty=1 Zombie=0 SaveStage=-")]
+	[InlineData("full", "NewGame ZombieSurvival", "@Game Survival=1 Difficulty=1 Zombie=1")]
+	[InlineData("full tutorialDone=1 Boss1Unlocked=1", "NewGame Bosses Boss1", "@Game StartAtStage=0 BossBattle=1 -cutScene01_FINAL.mp4")]
+	[InlineData("full tutorialDone=1 Boss2Unlocked=1", "NewGame Bosses Boss2", "@Game StartAtStage=1 BossBattle=1")]
+	[InlineData("full tutorialDone=1 Boss3Unlocked=1", "NewGame Bosses Boss3", "@Game StartAtStage=2 BossBattle=1")]
+	[InlineData("full tutorialDone=1 Boss4Unlocked=1", "NewGame Bosses Boss4", "@Game StartAtStage=3 BossBattle=1")]
+	[InlineData("full tutorialDone=1 Boss5Unlocked=1", "NewGame Bosses Boss5", "@Game StartAtStage=4 BossBattle=1")]
+	[InlineData("full Boss1Unlocked=1", "NewGame Bosses Boss2", "stay")]
+	[InlineData("full", "NewGame Info", "+tutorial.m4v new tutorialDone=1")]
+	public void Job2And3_MenuButton(string given, string taps, string result)
+	{
+		StartMainMenu(given);
+		Taps(taps, At);
+		Expect(result, MenuShows);
+	}
+
 	[Fact]
 	public void Job3_NewGameStoryOnMediumPlaysTutorialAndIntroThenLoadsGame()
 	{
-		StartMainMenu(true);
-		Tap(M.NewGame);
+		StartMainMenu("full");
+		Taps("NewGame", At);
 		Assert.True(Shows(M.New.buttons));
-		Tap(M.Story);
+		Taps("Story", At);
 		Assert.True(Shows(M.New.difficultyButtons));
-		Tap(M.Medium);
+		Taps("Medium", At);
 
 		Assert.True(Host.RunUntil(() => Host.LoadedLevel == "Game", 20));
 		Assert.Equal(1, PlayerPrefs.GetInt("Difficulty"));
@@ -385,12 +474,12 @@ public class MenuTests
 	[Fact]
 	public void Job4_OptionsSaveAimStyleAndSoundVolumeThenReturn()
 	{
-		StartMainMenu(true);
-		Tap(M.Options);
+		StartMainMenu("full");
+		Taps("Options", At);
 		Assert.True(Shows(M.Opt.buttons));
 		Assert.Equal(1f, M.MC.transform.position.y, 3);
 
-		Tap(M.Style);
+		Taps("Style", At);
 		Assert.Equal(1, PlayerPrefs.GetInt("PrefsAimAbsolute"));
 
 		// Drag the sound knob 60 px to the left: 40 %.
@@ -403,7 +492,7 @@ public class MenuTests
 		Assert.Equal(40, PlayerPrefs.GetInt("PrefsSound"));
 		Assert.Equal(0.4f, M.AC.audio.volume, 3);
 
-		Tap(M.Return);
+		Taps("Return", At);
 		Assert.True(Shows(M.Main.buttons));
 		Assert.False(M.Opt.buttons.inputOK);
 		Assert.Equal(0f, M.MC.transform.position.y, 3);
@@ -413,20 +502,14 @@ public class MenuTests
 	[Fact]
 	public void Job5_GUIButtonMenuPlayStoryHardLoadsGame()
 	{
-		Host.Reset();
-		PlayerPrefs.SetInt("Full Version", 1);
-		RegisterGUIMenu();
-		Host.LoadScene("MainMenu");
-		Host.Step();
-
-		TapGUI(20, 210);	// Resume, greyed without a save
-		Host.Run(1);
-		TapGUI(20, 250);	// Play
+		StartGUIMenu("full");
+		Taps("Resume", GUIAt.GetValueOrDefault);	// greyed without a save
+		Taps("Play", GUIAt.GetValueOrDefault);
 		Assert.True(Host.RunUntil(() => GUIScreens[1].transform.position.x == 400, 2));
 		Assert.Equal(1252f, GUIScreens[0].transform.position.x);
-		TapGUI(220, 250);	// Story
+		Taps("Story", GUIAt.GetValueOrDefault);
 		Assert.True(Host.RunUntil(() => GUIScreens[4].transform.position.x == 455, 2));
-		TapGUI(320, 170);	// Hard
+		Taps("Hard", GUIAt.GetValueOrDefault);
 
 		Assert.True(Host.RunUntil(() => Host.LoadedLevel == "Game", 10));
 		Assert.Equal(new[] { "Game" }, Host.LevelsLoaded.ToArray());
@@ -434,6 +517,35 @@ public class MenuTests
 		Assert.Equal(1, PlayerPrefs.GetInt("IntroMovie"));
 		Assert.False(GUITune.isPlaying);
 		Assert.Empty(Host.Errors);
+	}
+
+	// Every other button of the GUIButton main menu (job 5).
+	[Theory]
+	[InlineData("full SaveGameExists=1", "Resume", "@Game")]
+	[InlineData("full SaveGameExists=1", "Play", "s3")]
+	[InlineData("full SaveGameExists=1", "Play Yes", "s1 off3")]
+	[InlineData("full SaveGameExists=1", "Play No Options", "off3 s2")]
+	[InlineData("", "Play", "@Game IntroMovie=1")]
+	[InlineData("full", "Play Story Easy", "@Game Difficulty=0 IntroMovie=1")]
+	[InlineData("full", "Play Story Meduim", "@Game Difficulty=1 IntroMovie=1")]
+	[InlineData("full SaveGameExists=1", "Play Yes Survival", "@Game Survival=1 Difficulty=1 SaveGameExists=-")]
+	[InlineData("full SaveGameExists=1", "Zombies", "@Game Survival=1 Difficulty=1 Zombie=1 SaveGameExists=-")]
+	[InlineData("full", "Play Boss Boss1", "@Game StartAtStage=0 BossBattle=1 Difficulty=2")]
+	[InlineData("full", "Play Boss Boss2", "@Game StartAtStage=1 BossBattle=1")]
+	[InlineData("full", "Play Boss Boss3", "@Game StartAtStage=2 BossBattle=1")]
+	[InlineData("full", "Play Boss Boss4", "@Game StartAtStage=3 BossBattle=1")]
+	[InlineData("full", "Play Boss Boss5", "@Game StartAtStage=4 BossBattle=1")]
+	[InlineData("full", "Options Return Play", "s1")]
+	[InlineData("full", "Movies", "@PlayAllMovies")]
+	[InlineData("full", "Play Credits", "@Credits Shop=0")]
+	[InlineData("full", "Shop", "@Credits Shop=1")]
+	[InlineData("full", "Play Story Back Options", "s2")]
+	[InlineData("full", "Quit", "quit")]
+	public void Job5_GUIButton(string given, string taps, string result)
+	{
+		StartGUIMenu(given);
+		Taps(taps, GUIAt.GetValueOrDefault);
+		Expect(result, GUIShows);
 	}
 
 	[Fact]
@@ -455,21 +567,11 @@ public class MenuTests
 	// ---- faults in the rules these jobs rest on
 
 	[Fact]
-	public void Faults_GUIMenuBoss3StartsAtStage3()
+	public void Faults_GUIMenuStoryAfterAZombieRunIsNoZombieRun()
 	{
-		Host.Reset();
-		PlayerPrefs.SetInt("Full Version", 1);
-		RegisterGUIMenu();
-		Host.LoadScene("MainMenu");
-		Host.Step();
-		TapGUI(20, 250);	// Play
-		Host.Run(0.5f);
-		TapGUI(220, 170);	// Boss
-		Host.Run(0.5f);
-		TapGUI(320, 170);	// Boss3
-		Assert.True(Host.RunUntil(() => Host.LoadedLevel == "Game", 10));
-		Assert.Equal(2, PlayerPrefs.GetInt("StartAtStage"));
-		Assert.Equal(1, PlayerPrefs.GetInt("BossBattle"));
+		StartGUIMenu("full Zombie=1");
+		Taps("Play Story Easy", GUIAt.GetValueOrDefault);
+		Expect("@Game Zombie=0", GUIShows);
 	}
 
 	[Fact]
@@ -482,14 +584,17 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void Faults_PausingKeepsTheRunsZombieAndBossTrialFlags()
+	{
+		StartPausedGame(true, () => { PlayerPrefs.SetInt("Zombie", 1); PlayerPrefs.SetInt("BossBattle", 1); PlayerPrefs.SetInt("StartAtStage", 2); });
+		Assert.Equal(new[] { 1, 1, 2 }, new[] { "Zombie", "BossBattle", "StartAtStage" }.Select(PlayerPrefs.GetInt));
+	}
+
+	[Fact]
 	public void Faults_TappingTheSoundSliderWithoutDragKeepsTheVolume()
 	{
-		Host.Reset();
-		PlayerPrefs.SetInt("PrefsSound", 70);
-		RegisterMainMenu();
-		Host.LoadScene("MainMenu");
-		Host.Step();
-		Tap(M.Options);
+		StartMainMenu("PrefsSound=70");
+		Taps("Options", At);
 		Assert.True(Shows(M.Opt.buttons));
 		Host.Tap(new Vector2(M.Sound.img.pixelInset.x + 10, 185));
 		Host.Step();

@@ -67,7 +67,7 @@ public class BuyMenu : MonoBehaviour
 		else if(accuracy >= 1.3f)
 			ShowPlate(12, 23);
 		else if(accuracy >= 1)
-			ShowPlate(11, 1);
+			ShowPlate(11, 11);
 		else if(accuracy >= 0.7f)
 			ShowPlate(11, 22);
 		else if(accuracy >= 0.4f)

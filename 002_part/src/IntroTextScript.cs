@@ -25,10 +25,10 @@ public class IntroTextScript : MonoBehaviour
     {
         if (on)
         {
-            // queueSize counts callers, including one that is waiting; with maxQueueSize 2, a call
-            // that arrives while one is already pending or showing is dropped.
+            // queueSize counts callers, including one that is waiting; with maxQueueSize 2, one
+            // message shows and one waits, and a call that arrives while one is waiting is dropped.
             queueSize = queueSize + 1;
-            if (queueSize < maxQueueSize)
+            if (queueSize <= maxQueueSize)
             {
                 // This polls every 0.5 s so that a waiting message starts only after the current
                 // one has faded out.

@@ -76,7 +76,8 @@ public class MainMenu : MonoBehaviour
 		OpenFeintButton.Initialize();
 		
 		// Survival and movie buttons are always enabled and "Zombie"/"Shop" reset to 0 on every
-		// menu entry, so flags left by a previous run do not carry over.
+		// menu entry, so flags left by a previous run do not carry over; the pause menu keeps the
+		// running game's Zombie flag.
 		PlayerPrefs.SetInt("UnlockSurvivalMode", 1);
 		
 		zombieSurvivalButton.isGrey = false;
@@ -85,7 +86,8 @@ public class MainMenu : MonoBehaviour
 		playMovieButton.isGrey = false;
 		playMovieButton.Initialize();
 
-		PlayerPrefs.SetInt("Zombie", 0);
+		if (MenuController.startMenu)
+			PlayerPrefs.SetInt("Zombie", 0);
 		
 		PlayerPrefs.SetInt("Shop", 0);
 	}

@@ -77,6 +77,7 @@ public class MainMenuGUI : MonoBehaviour
     // Resetting to 0 on every menu load means only an explicit Shop click sends 1 to the "Credits"
     // scene.
     PlayerPrefs.SetInt("Shop", 0);		 
+    PlayerPrefs.SetInt("Zombie", 0);
   }
 
   public void Awake() //Called when prefab is created

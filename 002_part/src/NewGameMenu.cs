@@ -48,10 +48,14 @@ public class NewGameMenu : MonoBehaviour
 		}
 		Initialize();
 		// Clears leftover boss-battle keys so returning to the menu after a boss fight does not
-		// make the next story run skip the movie or start at a boss stage.
-		print("Deleting BossBattle and StartAtStage PlayerPrefs!");
-		PlayerPrefs.DeleteKey("BossBattle");
-		PlayerPrefs.DeleteKey("StartAtStage");
+		// make the next story run skip the movie or start at a boss stage; the pause menu keeps
+		// those of the boss trial being played.
+		if (MenuController.startMenu)
+		{
+			print("Deleting BossBattle and StartAtStage PlayerPrefs!");
+			PlayerPrefs.DeleteKey("BossBattle");
+			PlayerPrefs.DeleteKey("StartAtStage");
+		}
 	}
 
 	/// <summary>

@@ -129,8 +129,8 @@ public class WeaponF : MonoBehaviour
 		if(animAvatarLoad != "") 
 		{
 			avatar.animation[animAvatarLoad].wrapMode = WrapMode.ClampForever;
-			if(animLoad == "OliverShotgunReload")
-				weaponGO.animation[animAvatarLoad].speed = 1.5f;
+			if(animAvatarLoad == "OliverShotgunReload")
+				avatar.animation[animAvatarLoad].speed = 1.5f;
 		}
 			
 		

@@ -11,24 +11,14 @@ namespace UnityEngine
 	{
 		public string functionName = "";
 		public float time;
-
-		public AnimationEvent()
-		{
-		}
 	}
 
-	// Art is not shipped: a clip is its name, length (1 s unless set), wrap mode and events.
+	// Art is not shipped: a clip is its name, length (1 s unless set) and events.
 	public sealed class AnimationClip : Object
 	{
 		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
-		float clipLength = 1f;
 
-		public AnimationClip()
-		{
-		}
-
-		public float length { get { return clipLength; } set { clipLength = value; } }
-		public WrapMode wrapMode { get; set; }
+		public float length { get; set; } = 1f;
 
 		public void AddEvent(AnimationEvent evt)
 		{
@@ -41,31 +31,25 @@ namespace UnityEngine
 
 	public sealed class AnimationState : TrackedReference
 	{
-		internal Animation owner;
+		internal readonly string name;
 		internal bool playing;
 		internal int playId;
-		WrapMode mode;
 
-		internal AnimationState(Animation owner, AnimationClip clip, string name)
+		internal AnimationState(AnimationClip clip, string name)
 		{
-			this.owner = owner;
 			this.clip = clip;
 			this.name = name;
-			mode = clip.wrapMode;
 		}
 
-		public string name { get; set; }
 		public AnimationClip clip { get; private set; }
 		public float length { get { return clip.length; } }
 		public float speed { get; set; } = 1f;
 		public float time { get; set; }
-		public WrapMode wrapMode { get { return mode; } set { mode = value; } }
-		public bool enabled { get { return playing; } set { if (value) Begin(false); else playing = false; } }
+		public WrapMode wrapMode { get; set; }
 
-		internal void Begin(bool rewind)
+		internal void Begin()
 		{
-			if (rewind)
-				time = 0f;
+			time = 0f;
 			playing = true;
 			playId++;
 		}
@@ -99,7 +83,7 @@ namespace UnityEngine
 				{
 					AnimationClip placeholder = new AnimationClip();
 					placeholder.name = name;
-					s = new AnimationState(this, placeholder, name);
+					s = new AnimationState(placeholder, name);
 					states.Add(s);
 				}
 				return s;
@@ -119,7 +103,7 @@ namespace UnityEngine
 			AnimationState old = Find(newName);
 			if (!(old is null))
 				states.Remove(old);
-			states.Add(new AnimationState(this, clip, newName));
+			states.Add(new AnimationState(clip, newName));
 		}
 
 		public bool IsPlaying(string name)
@@ -134,7 +118,7 @@ namespace UnityEngine
 			if (clip is null)
 				return false;
 			if (Find(clip.name) is null)
-				states.Add(new AnimationState(this, clip, clip.name));
+				states.Add(new AnimationState(clip, clip.name));
 			return Play(clip.name);
 		}
 
@@ -145,7 +129,7 @@ namespace UnityEngine
 				if (!ReferenceEquals(other, s))
 					other.playing = false;
 			queue.Clear();
-			s.Begin(true);
+			s.Begin();
 			return true;
 		}
 
@@ -180,16 +164,6 @@ namespace UnityEngine
 			queue.Clear();
 		}
 
-		public void Stop(string name)
-		{
-			AnimationState s = Find(name);
-			if (!(s is null))
-			{
-				s.playing = false;
-				s.time = 0f;
-			}
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return states.ToArray().GetEnumerator();
@@ -205,7 +179,7 @@ namespace UnityEngine
 		{
 			foreach (AnimationState s in ((Animation)original).states)
 			{
-				AnimationState copy = new AnimationState(this, s.clip, s.name);
+				AnimationState copy = new AnimationState(s.clip, s.name);
 				copy.wrapMode = s.wrapMode;
 				copy.speed = s.speed;
 				states.Add(copy);
@@ -223,7 +197,7 @@ namespace UnityEngine
 				float now = prev + dt * s.speed;
 				s.time = now;
 				float len = s.length;
-				bool repeats = (s.wrapMode == WrapMode.Loop || s.wrapMode == WrapMode.PingPong) && len > 0f;
+				bool repeats = s.wrapMode == WrapMode.Loop && len > 0f;
 				foreach (AnimationEvent e in s.clip.events.ToArray())
 				{
 					if (repeats)
@@ -251,7 +225,7 @@ namespace UnityEngine
 					{
 						AnimationState next = queue[0];
 						queue.RemoveAt(0);
-						next.Begin(true);
+						next.Begin();
 					}
 				}
 			}
@@ -267,13 +241,7 @@ namespace UnityEngine
 	// Art is not shipped: a clip is its name and length (1 s unless set).
 	public sealed class AudioClip : Object
 	{
-		float clipLength = 1f;
-
-		public AudioClip()
-		{
-		}
-
-		public float length { get { return clipLength; } set { clipLength = value; } }
+		public float length { get; set; } = 1f;
 	}
 
 	public sealed class AudioSource : Behaviour
@@ -282,7 +250,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool playOnAwake = true;
 		[NotCopied] bool playing;
 		[NotCopied] float remaining;
 		[NotCopied] readonly List<float> oneShots = new List<float>();
@@ -292,7 +259,7 @@ namespace UnityEngine
 
 		internal override void OnWake()
 		{
-			if (playOnAwake && !(clip is null))
+			if (!(clip is null))
 				Play();
 		}
 
@@ -313,11 +280,6 @@ namespace UnityEngine
 		{
 			if (!(clip is null))
 				oneShots.Add(Duration(clip));
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
-			PlayOneShot(clip);
 		}
 
 		float Duration(AudioClip c)

@@ -8,10 +8,6 @@ namespace UnityEngine
 {
 	public class Texture : Object
 	{
-		internal int w = 4, h = 4;
-
-		public virtual int width { get { return w; } set { w = value; } }
-		public virtual int height { get { return h; } set { h = value; } }
 	}
 
 	public sealed class Texture2D : Texture
@@ -20,8 +16,6 @@ namespace UnityEngine
 
 		public Texture2D(int width, int height)
 		{
-			w = width;
-			h = height;
 			pixels = new Color[width * height];
 			for (int i = 0; i < pixels.Length; i++)
 				pixels[i] = Color.white;
@@ -76,7 +70,7 @@ namespace UnityEngine
 	{
 		Material mat;
 
-		public Material material { get { return mat ?? (mat = new Material()); } set { mat = value; } }
+		public Material material { get { return mat ?? (mat = new Material()); } }
 	}
 
 	public sealed class Mesh : Object
@@ -139,11 +133,6 @@ namespace UnityEngine
 				}
 				return shared;
 			}
-			set
-			{
-				shared = value;
-				owns = true;
-			}
 		}
 	}
 
@@ -163,7 +152,6 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 
 		// The first enabled camera of an active object tagged "MainCamera".
 		public static Camera main
@@ -214,7 +202,7 @@ namespace UnityEngine
 	public class GUIElement : Behaviour
 	{
 		// The element's rectangle on the screen in pixels from the bottom left.
-		public virtual Rect GetScreenRect()
+		internal virtual Rect GetScreenRect()
 		{
 			return new Rect(0f, 0f, 0f, 0f);
 		}
@@ -232,8 +220,8 @@ namespace UnityEngine
 		Font fontAsset;
 		Material mat;
 
-		public Font font { get { return fontAsset ?? (fontAsset = new Font()); } set { fontAsset = value; } }
-		public Material material { get { return mat ?? (mat = font.material); } set { mat = value; } }
+		public Font font { get { return fontAsset ?? (fontAsset = new Font()); } }
+		public Material material { get { return mat ?? (mat = font.material); } }
 	}
 
 	public sealed class GUITexture : GUIElement
@@ -243,7 +231,7 @@ namespace UnityEngine
 		public Rect pixelInset;
 
 		// pixelInset, placed at the object's position in screen fractions (the scale is not used).
-		public override Rect GetScreenRect()
+		internal override Rect GetScreenRect()
 		{
 			Vector3 pos = transform.position;
 			return new Rect(pos.x * Screen.width + pixelInset.x, pos.y * Screen.height + pixelInset.y, pixelInset.width, pixelInset.height);

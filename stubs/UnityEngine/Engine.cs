@@ -62,13 +62,6 @@ namespace UnityEngine
 			return name + " (" + GetType().FullName + ")";
 		}
 
-		internal Object CloneAsset()
-		{
-			Object copy = (Object)MemberwiseClone();
-			copy.destroyed = false;
-			return copy;
-		}
-
 		public static void Destroy(Object obj)
 		{
 			World.Destroy(obj, 0f);
@@ -77,11 +70,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t)
 		{
 			World.Destroy(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			World.DestroyNow(obj);
 		}
 
 		public static Object Instantiate(Object original)
@@ -125,7 +113,7 @@ namespace UnityEngine
 			set { if (go is null) objectName = value; else go.name = value; }
 		}
 
-		public string tag { get { return go.tag; } set { go.tag = value; } }
+		public string tag { get { return go.tag; } }
 		// Obsolete engine shortcut for gameObject.active.
 		public bool active { get { return go.active; } set { go.active = value; } }
 
@@ -138,24 +126,15 @@ namespace UnityEngine
 		public Collider collider { get { return go.collider; } }
 		public Camera camera { get { return go.camera; } }
 
-		public bool CompareTag(string tag) { return go.CompareTag(tag); }
+		public bool CompareTag(string tag) { return go.tag == tag; }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public Component[] GetComponents(Type type) { return go.GetComponents(type); }
-		public Component[] GetComponentsInChildren(Type type) { return go.GetComponentsInChildren(type); }
 
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { go.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { go.BroadcastMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { go.BroadcastMessage(methodName, parameter, options); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { World.Send(go, 1, methodName, false, null, options); }
 		public void SendMessageUpwards(string methodName) { go.SendMessageUpwards(methodName); }
 		public void SendMessageUpwards(string methodName, object value) { go.SendMessageUpwards(methodName, value); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { go.SendMessageUpwards(methodName, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { go.SendMessageUpwards(methodName, value, options); }
 
 		// Called on a fresh copy made by Instantiate after its fields were copied.
 		internal virtual void CopiedFrom(Component original)
@@ -198,10 +177,6 @@ namespace UnityEngine
 		[NotCopied] internal bool started;
 		[NotCopied] internal bool enableSent;
 
-		public MonoBehaviour()
-		{
-		}
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return World.StartCoroutine(this, routine, null);
@@ -214,12 +189,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName)
 		{
-			return World.StartCoroutineByName(this, methodName, false, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			return World.StartCoroutineByName(this, methodName, true, value);
+			return World.StartCoroutineByName(this, methodName);
 		}
 
 		public void StopCoroutine(string methodName)
@@ -271,18 +241,8 @@ namespace UnityEngine
 		internal bool keep;
 		string objectTag = "Untagged";
 
-		public GameObject() : this("New Game Object", true)
-		{
-		}
-
 		public GameObject(string name) : this(name, true)
 		{
-		}
-
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
 		}
 
 		// inScene false: a prefab (Host.Prefab, or a copy being built by Instantiate).
@@ -323,6 +283,10 @@ namespace UnityEngine
 						if (c is MonoBehaviour)
 							((MonoBehaviour)c).enableSent = false;
 					}
+					// As in the engine, deactivating an object stops its coroutines.
+					foreach (Coroutine co in World.coroutines)
+						if (ReferenceEquals(co.owner.go, this))
+							co.done = true;
 				}
 			}
 		}
@@ -332,11 +296,6 @@ namespace UnityEngine
 			active = state;
 			foreach (Transform child in tr.children.ToArray())
 				child.go.SetActiveRecursively(state);
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return objectTag == tag;
 		}
 
 		public Animation animation { get { return (Animation)GetComponent(typeof(Animation)); } }
@@ -427,19 +386,13 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options) { World.Send(this, 0, methodName, false, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { World.Send(this, 0, methodName, true, value, options); }
 		public void BroadcastMessage(string methodName) { World.Send(this, 1, methodName, false, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { World.Send(this, 1, methodName, true, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { World.Send(this, 1, methodName, false, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { World.Send(this, 1, methodName, true, parameter, options); }
 		public void SendMessageUpwards(string methodName) { World.Send(this, 2, methodName, false, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessageUpwards(string methodName, object value) { World.Send(this, 2, methodName, true, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { World.Send(this, 2, methodName, false, null, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { World.Send(this, 2, methodName, true, value, options); }
 
-		// An active object by name, or by a path "a/b" through the transform tree ("/a/b": a is a root).
+		// An active object by name, or by a path "a/b" through the transform tree.
 		public static GameObject Find(string name)
 		{
 			string[] parts = name.Split('/');
-			bool rooted = name.StartsWith("/");
 			string last = parts[parts.Length - 1];
 			foreach (GameObject go in World.objects)
 			{
@@ -449,13 +402,9 @@ namespace UnityEngine
 				bool ok = true;
 				for (int i = parts.Length - 2; i >= 0 && ok; i--)
 				{
-					if (parts[i].Length == 0)
-						continue;
 					t = t.p;
 					ok = !(t is null) && t.go.objectName == parts[i];
 				}
-				if (ok && rooted && !(t.p is null))
-					ok = false;
 				if (ok)
 					return go;
 			}
@@ -519,9 +468,6 @@ namespace UnityEngine
 		internal AsyncOperation()
 		{
 		}
-
-		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0f; } }
 	}
 
 	public class TrackedReference
@@ -865,8 +811,6 @@ namespace UnityEngine
 
 		internal static Component[] TypedArray(Type type, List<Component> items)
 		{
-			if (!typeof(Component).IsAssignableFrom(type))
-				return items.ToArray();
 			Component[] array = (Component[])Array.CreateInstance(type, items.Count);
 			for (int i = 0; i < items.Count; i++)
 				array[i] = items[i];
@@ -886,7 +830,7 @@ namespace UnityEngine
 					if (type.IsInstanceOfType(c))
 						found.Add(c);
 			}
-			Object[] array = typeof(Object).IsAssignableFrom(type) ? (Object[])Array.CreateInstance(type, found.Count) : new Object[found.Count];
+			Object[] array = (Object[])Array.CreateInstance(type, found.Count);
 			for (int i = 0; i < found.Count; i++)
 				array[i] = found[i];
 			return array;
@@ -912,16 +856,16 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal static Coroutine StartCoroutineByName(MonoBehaviour mb, string methodName, bool hasArg, object value)
+		internal static Coroutine StartCoroutineByName(MonoBehaviour mb, string methodName)
 		{
 			foreach (MethodInfo m in Methods(mb.GetType(), methodName))
 			{
-				if (!typeof(IEnumerator).IsAssignableFrom(m.ReturnType) || m.GetParameters().Length != (hasArg ? 1 : 0))
+				if (!typeof(IEnumerator).IsAssignableFrom(m.ReturnType) || m.GetParameters().Length != 0)
 					continue;
 				IEnumerator routine;
 				try
 				{
-					routine = (IEnumerator)m.Invoke(mb, hasArg ? new object[] { value } : null);
+					routine = (IEnumerator)m.Invoke(mb, null);
 				}
 				catch (Exception e)
 				{
@@ -1007,8 +951,6 @@ namespace UnityEngine
 					c.done = true;
 					continue;
 				}
-				if (!c.owner.go.isActive)
-					continue;
 				if (!(c.sub is null))
 				{
 					if (c.sub.done)
@@ -1132,16 +1074,8 @@ namespace UnityEngine
 		{
 			if (original is null)
 				throw new ArgumentException("The thing you want to instantiate is null.");
-			GameObject srcRoot = original as GameObject;
-			Component srcComp = original as Component;
-			if (srcRoot is null && !(srcComp is null))
-				srcRoot = srcComp.go;
-			if (srcRoot is null)
-			{
-				Object asset = original.CloneAsset();
-				asset.objectName = original.objectName + "(Clone)";
-				return asset;
-			}
+			// The scripts instantiate only game objects (prefabs).
+			GameObject srcRoot = (GameObject)original;
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
 			List<GameObject> made = new List<GameObject>();
@@ -1161,7 +1095,7 @@ namespace UnityEngine
 				foreach (GameObject go in made)
 					if (go.isActive && !go.destroyed)
 						WakeObject(go);
-			return srcComp is null ? (Object)root : (Object)map[srcComp];
+			return root;
 		}
 
 		static GameObject CopyTree(GameObject src, GameObject parent, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs, List<GameObject> made)

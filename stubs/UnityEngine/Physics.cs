@@ -8,10 +8,9 @@ namespace UnityEngine
 	// A collider that is not a box is a sphere: SphereCollider's radius, else half the largest scale.
 	public class Collider : Component
 	{
-		public bool enabled = true;
 		public bool isTrigger;
 
-		internal virtual Vector3 WorldCenter { get { return transform.position; } }
+		internal Vector3 WorldCenter { get { return transform.position; } }
 		internal virtual float WorldRadius { get { return 0.5f * MaxScale(transform); } }
 
 		internal static float MaxScale(Transform t)
@@ -44,17 +43,13 @@ namespace UnityEngine
 	public sealed class SphereCollider : Collider
 	{
 		public float radius = 0.5f;
-		public Vector3 center = Vector3.zero;
 
-		internal override Vector3 WorldCenter { get { return transform.TransformPoint(center); } }
 		internal override float WorldRadius { get { return radius * MaxScale(transform); } }
 	}
 
+	// A unit cube in the object's space (its bounds come from the transform).
 	public sealed class BoxCollider : Collider
 	{
-		public Vector3 center = Vector3.zero;
-		public Vector3 size = Vector3.one;
-
 		internal override bool Intersect(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
 		{
 			distance = 0f;
@@ -62,20 +57,19 @@ namespace UnityEngine
 			Transform t = transform;
 			Vector3 lo = t.InverseTransformPoint(origin);
 			Vector3 ld = t.InverseTransformPoint(origin + dir) - lo;
-			Vector3 min = center - size * 0.5f, max = center + size * 0.5f;
 			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
 			int axis = -1;
 			float sign = 0f;
 			for (int i = 0; i < 3; i++)
 			{
-				float o = Get(lo, i), d = Get(ld, i), mn = Get(min, i), mx = Get(max, i);
+				float o = Get(lo, i), d = Get(ld, i);
 				if (Math.Abs(d) < 1e-9f)
 				{
-					if (o < mn || o > mx)
+					if (o < -0.5f || o > 0.5f)
 						return false;
 					continue;
 				}
-				float t1 = (mn - o) / d, t2 = (mx - o) / d;
+				float t1 = (-0.5f - o) / d, t2 = (0.5f - o) / d;
 				float s = -1f;
 				if (t1 > t2)
 				{
@@ -104,9 +98,8 @@ namespace UnityEngine
 		internal Vector3[] WorldCorners()
 		{
 			Vector3[] corners = new Vector3[8];
-			Vector3 h = size * 0.5f;
 			for (int i = 0; i < 8; i++)
-				corners[i] = transform.TransformPoint(center + new Vector3((i & 1) != 0 ? h.x : -h.x, (i & 2) != 0 ? h.y : -h.y, (i & 4) != 0 ? h.z : -h.z));
+				corners[i] = transform.TransformPoint(new Vector3((i & 1) != 0 ? 0.5f : -0.5f, (i & 2) != 0 ? 0.5f : -0.5f, (i & 4) != 0 ? 0.5f : -0.5f));
 			return corners;
 		}
 
@@ -114,8 +107,7 @@ namespace UnityEngine
 		internal Vector3 ClosestPoint(Vector3 world)
 		{
 			Vector3 l = transform.InverseTransformPoint(world);
-			Vector3 h = size * 0.5f;
-			l = new Vector3(Mathf.Clamp(l.x, center.x - h.x, center.x + h.x), Mathf.Clamp(l.y, center.y - h.y, center.y + h.y), Mathf.Clamp(l.z, center.z - h.z, center.z + h.z));
+			l = new Vector3(Mathf.Clamp(l.x, -0.5f, 0.5f), Mathf.Clamp(l.y, -0.5f, 0.5f), Mathf.Clamp(l.z, -0.5f, 0.5f));
 			return transform.TransformPoint(l);
 		}
 
@@ -132,18 +124,17 @@ namespace UnityEngine
 		internal float m_Distance;
 		internal Collider m_Collider;
 
-		public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-		public float distance { get { return m_Distance; } set { m_Distance = value; } }
+		public Vector3 point { get { return m_Point; } }
+		public Vector3 normal { get { return m_Normal; } }
+		public float distance { get { return m_Distance; } }
 		public Collider collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider is null ? null : m_Collider.transform; } }
 	}
 
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 1 << 2;
-		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = -1;
+		// Every layer but Ignore Raycast (2).
+		const int DefaultRaycastLayers = ~(1 << 2);
 
 		internal static readonly HashSet<(Collider, Collider)> overlaps = new HashSet<(Collider, Collider)>();
 
@@ -168,16 +159,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-		{
-			return Raycast(ray.origin, ray.direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-		{
-			return Raycast(ray.origin, ray.direction, out hitInfo, distance, DefaultRaycastLayers);
-		}
-
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask);
@@ -186,11 +167,6 @@ namespace UnityEngine
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layermask)
 		{
 			return Cast(origin, direction, distance, layermask).ToArray();
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layermask)
-		{
-			return RaycastAll(ray.origin, ray.direction, distance, layermask);
 		}
 
 		static List<RaycastHit> Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
@@ -224,7 +200,7 @@ namespace UnityEngine
 			foreach (GameObject go in World.objects)
 				if (go.isActive && !go.destroyed)
 					foreach (Component c in go.components)
-						if (c is Collider && ((Collider)c).enabled && !c.destroyed)
+						if (c is Collider && !c.destroyed)
 							list.Add((Collider)c);
 			return list;
 		}

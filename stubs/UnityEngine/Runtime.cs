@@ -2,7 +2,6 @@
 // The small UnityScript/Boo runtime that the scripts import.
 using System;
 using System.Collections;
-using System.Globalization;
 
 namespace Boo.Lang
 {
@@ -51,19 +50,9 @@ namespace UnityScript.Lang
 			return (int)value;
 		}
 
-		public static int parseInt(string value)
-		{
-			return int.Parse(value, CultureInfo.InvariantCulture);
-		}
-
 		public static float parseFloat(int value)
 		{
 			return value;
-		}
-
-		public static float parseFloat(string value)
-		{
-			return float.Parse(value, CultureInfo.InvariantCulture);
 		}
 	}
 

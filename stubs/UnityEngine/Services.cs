@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static float time { get { return (float)World.time; } }
 		public static float deltaTime { get { return World.deltaTime; } }
 		public static float realtimeSinceStartup { get { return (float)World.realtime; } }
-		public static int frameCount { get { return World.frameCount; } }
 
 		public static float timeScale
 		{
@@ -80,7 +79,7 @@ namespace UnityEngine
 		internal static Vector3 hostMouse;
 		internal static bool hostHeld;
 		static Vector3 mouse;
-		static bool held, wasHeld, down, up;
+		static bool wasHeld, down, up;
 		internal static Vector3 accel;
 		internal static DeviceOrientation orientation = DeviceOrientation.LandscapeLeft;
 
@@ -104,7 +103,6 @@ namespace UnityEngine
 			down = h && !wasHeld;
 			up = !h && wasHeld;
 			wasHeld = h;
-			held = h;
 			mouse = pos;
 		}
 
@@ -117,7 +115,7 @@ namespace UnityEngine
 			hostMouse = Vector3.zero;
 			hostHeld = false;
 			mouse = Vector3.zero;
-			held = wasHeld = down = up = false;
+			wasHeld = down = up = false;
 			accel = Vector3.zero;
 			orientation = DeviceOrientation.LandscapeLeft;
 		}
@@ -133,10 +131,7 @@ namespace UnityEngine
 		}
 
 		public static Vector3 mousePosition { get { return mouse; } }
-		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-		public static bool GetKey(KeyCode key) { return keysNow.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keysNow.Contains(key); }
 		public static Vector3 acceleration { get { return accel; } }
 		public static DeviceOrientation deviceOrientation { get { return orientation; } }
@@ -172,7 +167,6 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
-		public static void Save() { }
 	}
 
 	public static class Resources
@@ -221,7 +215,6 @@ namespace UnityEngine
 
 		public static void Log(object message) { World.Write(Text(message)); }
 		public static void LogWarning(object message) { World.Write("Warning: " + Text(message)); }
-		public static void LogError(object message) { World.Error(Text(message)); }
 
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
@@ -256,11 +249,7 @@ namespace UnityEngine
 
 	public sealed class GUIStyle
 	{
-		public GUIStyleState normal { get; set; } = new GUIStyleState();
-
-		public GUIStyle()
-		{
-		}
+		public GUIStyleState normal { get; } = new GUIStyleState();
 	}
 
 	// Immediate-mode controls answer a click (host ClickGUI, or a mouse/touch release) inside their
@@ -319,13 +308,10 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			task = Task.Run(() => Fetch(url));
 		}
 
-		public string url { get; private set; }
 		public bool isDone { get { return task.IsCompleted; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { return isDone ? failure : null; } }
 		public byte[] bytes { get { return isDone && !(data is null) ? data : new byte[0]; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }

@@ -1,12 +1,10 @@
 // Part of the plain stand-in for the game engine (not the engine itself): see README.md.
 // Transform: the parent/child tree with local and world position, rotation and scale.
-using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Vector3 lp = Vector3.zero;
 		internal Quaternion lr = Quaternion.identity;
@@ -38,11 +36,9 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
 		// Scale in world space (exact without rotated, non-uniformly scaled parents).
-		public Vector3 lossyScale { get { return p is null ? ls : Vector3.Scale(p.lossyScale, ls); } }
+		internal Vector3 lossyScale { get { return p is null ? ls : Vector3.Scale(p.lossyScale, ls); } }
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		// Setting the parent keeps the world position, rotation and scale.
 		public Transform parent
@@ -50,17 +46,9 @@ namespace UnityEngine
 			get { return p; }
 			set
 			{
-				Transform np = value is null || value.destroyed ? null : value;
+				Transform np = value;
 				if (ReferenceEquals(np, p))
 					return;
-				for (Transform t = np; !(t is null); t = t.p)
-				{
-					if (ReferenceEquals(t, this))
-					{
-						World.Error("Cannot make " + name + " a child of its own descendant");
-						return;
-					}
-				}
 				Vector3 wp = position;
 				Quaternion wr = rotation;
 				Vector3 ws = lossyScale;
@@ -73,17 +61,6 @@ namespace UnityEngine
 				rotation = wr;
 				ls = p is null ? ws : Divide(ws, p.lossyScale);
 				World.ParentChanged(go);
-			}
-		}
-
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while (!(t.p is null))
-					t = t.p;
-				return t;
 			}
 		}
 
@@ -118,18 +95,13 @@ namespace UnityEngine
 			return t;
 		}
 
-		public IEnumerator GetEnumerator()
-		{
-			return children.ToArray().GetEnumerator();
-		}
-
-		public Vector3 TransformPoint(Vector3 position)
+		internal Vector3 TransformPoint(Vector3 position)
 		{
 			Vector3 v = lr * Vector3.Scale(ls, position) + lp;
 			return p is null ? v : p.TransformPoint(v);
 		}
 
-		public Vector3 InverseTransformPoint(Vector3 position)
+		internal Vector3 InverseTransformPoint(Vector3 position)
 		{
 			Vector3 v = p is null ? position : p.InverseTransformPoint(position);
 			return Divide(Quaternion.Inverse(lr) * (v - lp), ls);
@@ -155,11 +127,6 @@ namespace UnityEngine
 		public void LookAt(Transform target)
 		{
 			LookAt(target.position, Vector3.up);
-		}
-
-		public void LookAt(Transform target, Vector3 worldUp)
-		{
-			LookAt(target.position, worldUp);
 		}
 
 		public void LookAt(Vector3 worldPosition)

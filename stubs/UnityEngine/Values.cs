@@ -18,31 +18,15 @@ namespace UnityEngine
 		}
 
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-		public static Vector2 one { get { return new Vector2(1f, 1f); } }
 
-		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 		public float sqrMagnitude { get { return x * x + y * y; } }
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
 		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-		public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
-		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
 
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
-
-		public override bool Equals(object other)
-		{
-			if (!(other is Vector2))
-				return false;
-			Vector2 v = (Vector2)other;
-			return x.Equals(v.x) && y.Equals(v.y);
-		}
-
-		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
 
 		public override string ToString()
 		{
@@ -63,21 +47,12 @@ namespace UnityEngine
 			this.z = z;
 		}
 
-		public Vector3(float x, float y)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = 0f;
-		}
-
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
 		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
@@ -103,8 +78,6 @@ namespace UnityEngine
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
 
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-
 		public static Vector3 Lerp(Vector3 from, Vector3 to, float t)
 		{
 			t = Mathf.Clamp01(t);
@@ -112,21 +85,6 @@ namespace UnityEngine
 		}
 
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-
-		public static float Angle(Vector3 from, Vector3 to)
-		{
-			float d = Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f);
-			return (float)Math.Acos(d) * Mathf.Rad2Deg;
-		}
-
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-		{
-			Vector3 d = target - current;
-			float m = d.magnitude;
-			if (m <= maxDistanceDelta || m == 0f)
-				return target;
-			return current + d / m * maxDistanceDelta;
-		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -202,7 +160,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Wrap360(ex * Mathf.Rad2Deg), Wrap360(ey * Mathf.Rad2Deg), Wrap360(ez * Mathf.Rad2Deg));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Wrap360(float a)
@@ -277,43 +234,6 @@ namespace UnityEngine
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
 		}
 
-		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-
-		public static Quaternion Lerp(Quaternion from, Quaternion to, float t)
-		{
-			t = Mathf.Clamp01(t);
-			if (Dot(from, to) < 0f)
-				to = new Quaternion(-to.x, -to.y, -to.z, -to.w);
-			return Normalized(new Quaternion(from.x + (to.x - from.x) * t, from.y + (to.y - from.y) * t,
-				from.z + (to.z - from.z) * t, from.w + (to.w - from.w) * t));
-		}
-
-		public static Quaternion Slerp(Quaternion from, Quaternion to, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float cos = Dot(from, to);
-			if (cos < 0f)
-			{
-				to = new Quaternion(-to.x, -to.y, -to.z, -to.w);
-				cos = -cos;
-			}
-			if (cos > 0.9995f)
-				return Lerp(from, to, t);
-			double theta = Math.Acos(cos);
-			double sin = Math.Sin(theta);
-			float a = (float)(Math.Sin((1 - t) * theta) / sin);
-			float b = (float)(Math.Sin(t * theta) / sin);
-			return new Quaternion(from.x * a + to.x * b, from.y * a + to.y * b, from.z * a + to.z * b, from.w * a + to.w * b);
-		}
-
-		static Quaternion Normalized(Quaternion q)
-		{
-			float n = (float)Math.Sqrt(Dot(q, q));
-			if (n == 0f)
-				return identity;
-			return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
-		}
-
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
 			return new Quaternion(
@@ -330,19 +250,6 @@ namespace UnityEngine
 			Vector3 t = Vector3.Cross(u, v) * 2f;
 			return v + t * q.w + Vector3.Cross(u, t);
 		}
-
-		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
-		public override bool Equals(object other)
-		{
-			if (!(other is Quaternion))
-				return false;
-			Quaternion q = (Quaternion)other;
-			return x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
-		}
-
-		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
 
 		public override string ToString()
 		{
@@ -378,34 +285,9 @@ namespace UnityEngine
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
 		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
 		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-		public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
 
-		public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
 		public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
-		public static Color operator *(Color a, float d) { return new Color(a.r * d, a.g * d, a.b * d, a.a * d); }
 		public static Color operator *(float d, Color a) { return new Color(a.r * d, a.g * d, a.b * d, a.a * d); }
-		public static Color operator /(Color a, float d) { return new Color(a.r / d, a.g / d, a.b / d, a.a / d); }
-
-		public static bool operator ==(Color a, Color b)
-		{
-			Color d = a - b;
-			return d.r * d.r + d.g * d.g + d.b * d.b + d.a * d.a < 9.99999944E-11f;
-		}
-
-		public static bool operator !=(Color a, Color b) { return !(a == b); }
-
-		public override bool Equals(object other)
-		{
-			if (!(other is Color))
-				return false;
-			Color c = (Color)other;
-			return r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
-		}
-
-		public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
 
 		public override string ToString()
 		{
@@ -433,20 +315,14 @@ namespace UnityEngine
 		public float width { get { return m_width; } set { m_width = value; } }
 		public float height { get { return m_height; } set { m_height = value; } }
 
-		// Setting a min or max edge keeps the opposite edge where it is.
-		public float xMin { get { return m_x; } set { float xMax = this.xMax; m_x = value; m_width = xMax - m_x; } }
-		public float yMin { get { return m_y; } set { float yMax = this.yMax; m_y = value; m_height = yMax - m_y; } }
-		public float xMax { get { return m_x + m_width; } set { m_width = value - m_x; } }
-		public float yMax { get { return m_y + m_height; } set { m_height = value - m_y; } }
-
 		public bool Contains(Vector2 point)
 		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+			return point.x >= m_x && point.x < m_x + m_width && point.y >= m_y && point.y < m_y + m_height;
 		}
 
 		public bool Contains(Vector3 point)
 		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+			return Contains((Vector2)point);
 		}
 
 		public override string ToString()
@@ -466,13 +342,8 @@ namespace UnityEngine
 			m_direction = direction.normalized;
 		}
 
-		public Vector3 origin { get { return m_origin; } set { m_origin = value; } }
-		public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
-
-		public Vector3 GetPoint(float distance)
-		{
-			return m_origin + m_direction * distance;
-		}
+		public Vector3 origin { get { return m_origin; } }
+		public Vector3 direction { get { return m_direction; } }
 
 		public override string ToString()
 		{
@@ -484,28 +355,13 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
-		public const float Epsilon = float.Epsilon;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
-		public static int Min(int a, int b) { return a < b ? a : b; }
-		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static int Max(int a, int b) { return a > b ? a : b; }
 
 		public static float Clamp(float value, float min, float max)
-		{
-			if (value < min)
-				return min;
-			if (value > max)
-				return max;
-			return value;
-		}
-
-		public static int Clamp(int value, int min, int max)
 		{
 			if (value < min)
 				return min;
@@ -517,28 +373,13 @@ namespace UnityEngine
 		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
 
 		public static float Floor(float f) { return (float)Math.Floor(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 		// Halves go to the even number, as in the engine.
 		public static float Round(float f) { return (float)Math.Round(f); }
-		public static int RoundToInt(float f) { return (int)Math.Round(f); }
-		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-		public static float Sin(float f) { return (float)Math.Sin(f); }
-		public static float Cos(float f) { return (float)Math.Cos(f); }
-		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
 		public static float Lerp(float from, float to, float t)
 		{
 			return from + (to - from) * Clamp01(t);
-		}
-
-		public static float MoveTowards(float current, float target, float maxDelta)
-		{
-			if (Math.Abs(target - current) <= maxDelta)
-				return target;
-			return current + Sign(target - current) * maxDelta;
 		}
 
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
@@ -549,7 +390,7 @@ namespace UnityEngine
 		// The engine's critically damped spring.
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
 		{
-			smoothTime = Max(0.0001f, smoothTime);
+			smoothTime = Math.Max(0.0001f, smoothTime);
 			float omega = 2f / smoothTime;
 			float x = omega * deltaTime;
 			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
@@ -622,18 +463,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				while (true)
-				{
-					Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-					if (v.sqrMagnitude <= 1f)
-						return v;
-				}
-			}
-		}
 	}
 
 	public struct Touch
@@ -641,11 +470,9 @@ namespace UnityEngine
 		int m_fingerId;
 		Vector2 m_position;
 		Vector2 m_deltaPosition;
-		float m_deltaTime;
 		int m_tapCount;
 		TouchPhase m_phase;
 
-		// deltaTime is the frame's time step when the touch is made.
 		public Touch(int fingerId, Vector2 position, TouchPhase phase, Vector2 deltaPosition, int tapCount)
 		{
 			m_fingerId = fingerId;
@@ -653,13 +480,11 @@ namespace UnityEngine
 			m_phase = phase;
 			m_deltaPosition = deltaPosition;
 			m_tapCount = tapCount;
-			m_deltaTime = Time.deltaTime;
 		}
 
 		public int fingerId { get { return m_fingerId; } }
 		public Vector2 position { get { return m_position; } }
 		public Vector2 deltaPosition { get { return m_deltaPosition; } }
-		public float deltaTime { get { return m_deltaTime; } }
 		public int tapCount { get { return m_tapCount; } }
 		public TouchPhase phase { get { return m_phase; } }
 	}
@@ -677,9 +502,7 @@ namespace UnityEngine
 	{
 		Default = 0,
 		Once = 1,
-		Clamp = 1,
 		Loop = 2,
-		PingPong = 4,
 		ClampForever = 8
 	}
 
@@ -699,49 +522,29 @@ namespace UnityEngine
 
 	public enum DeviceOrientation
 	{
-		Unknown,
-		Portrait,
-		PortraitUpsideDown,
-		LandscapeLeft,
-		LandscapeRight,
-		FaceUp,
-		FaceDown
+		Portrait = 1,
+		LandscapeLeft = 3
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Return = 13,
-		Escape = 27,
-		Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Menu = 319
+		Escape = 27
 	}
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
 		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11
+		IPhonePlayer = 8
 	}
 
 	public enum iPhoneMovieControlMode
 	{
-		Full,
-		Minimal,
-		CancelOnTouch,
-		Hidden
+		CancelOnTouch = 2
 	}
 
 	public enum iPhoneNetworkReachability
 	{
-		NotReachable,
-		ReachableViaCarrierDataNetwork,
-		ReachableViaLocalAreaNetwork
+		NotReachable = 0,
+		ReachableViaLocalAreaNetwork = 2
 	}
 }
