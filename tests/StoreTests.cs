@@ -233,10 +233,10 @@ public class StoreTests
 		return screen;
 	}
 
-	// Job 19: without the movie pack's files (they live at fixed device paths, absent here) the screen
-	// asking for them shows, and a touch opens the market link and quits.
+	// Job 19: without the movie pack's files (at fixed device paths) the screen asking for them shows,
+	// and a touch opens the market link and quits; with them the main menu loads.
 	[Fact]
-	public void ExtrasMissingTouchOpensMarketAndQuits()
+	public void ExtrasMissingTouchOpensMarketAndQuitsPresentLoadsMainMenu()
 	{
 		Host.Reset();
 		Assert.False(File.Exists("/sdcard/BattleBears/Zombies/BearberShop_intro.3gp"));
@@ -250,5 +250,27 @@ public class StoreTests
 		Assert.Contains("market://search?q=com.obmelor.BattleBearsExtras", Host.OpenedURLs);
 		Assert.True(Host.QuitRequested);
 		Assert.Empty(Host.LevelsLoaded);
+
+		// With the movie pack's files in place the main menu loads.
+		string dir = "/sdcard/BattleBears/Zombies/";
+		bool made = !Directory.Exists("/sdcard");
+		string[] names = { "BearberShop_intro", "BearberShop_loss", "Bearzerker_intro", "Bearzerker_loss", "Marecraft_intro", "Marecraft_loss",
+			"Colbear_intro", "Colbear_loss", "Colbear_loss2", "Zombies_intro", "Zombies_loss", "cutScene01_FINAL", "cutScene02_FINAL",
+			"cutScene03_FINAL", "cutScene04_FINAL", "cutScene05_FINAL", "cutScene06_FINAL", "tutorial", "end_loss", "Flamethrower_intro" };
+		try
+		{
+			Directory.CreateDirectory(dir);
+			foreach (string name in names)
+				File.WriteAllText(dir + name + ".3gp", "");
+			Host.Step();
+			Assert.Equal("MainMenu", Host.LoadedLevel);
+		}
+		finally
+		{
+			foreach (string name in names)
+				File.Delete(dir + name + ".3gp");
+			if (made)
+				Directory.Delete("/sdcard", true);
+		}
 	}
 }
