@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using static GameScene;
 using Xunit;
 
 // Job 11: the five bosses in the Game scene's objects (tests/GameScene.cs). The boss prefabs are built here as
@@ -10,14 +11,6 @@ using Xunit;
 public class BossTests
 {
 	// Stage order of the bosses (1 Bearbershop, 2 Bearzerker, 3 Marecraft, 4 Colbear, 5 Zombieland).
-
-	static GameObject Child(GameObject parent, string name, Vector3 localPos)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = localPos;
-		return go;
-	}
 
 	static AnimationClip Clip(string name, float length)
 	{
@@ -44,16 +37,6 @@ public class BossTests
 		part.layer = GameScene.EnemyLayer;
 		((SphereCollider)part.AddComponent(typeof(SphereCollider))).radius = radius;
 		return part;
-	}
-
-	// As the inspector stores them: no null strings on a component.
-	static Component Inspect(Component c)
-	{
-		for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-				if (f.FieldType == typeof(string) && f.GetValue(c) == null)
-					f.SetValue(c, "");
-		return c;
 	}
 
 	static AudioController Audio(GameObject go)

@@ -417,7 +417,7 @@ public static class GameScene
 		return root;
 	}
 
-	static GameObject Child(GameObject parent, string name, Vector3 localPos)
+	public static GameObject Child(GameObject parent, string name, Vector3 localPos)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent.transform;
@@ -426,7 +426,7 @@ public static class GameScene
 	}
 
 	// As the inspector stores them: no null strings (in fields or string arrays) on a component.
-	static Component Inspect(Component c)
+	public static Component Inspect(Component c)
 	{
 		for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))

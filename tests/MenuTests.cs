@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using static GameScene;
 using Xunit;
 
 // Stand-in for the save prompt screen (menu screen 3), whose script is not in the project: it
@@ -19,15 +20,6 @@ public class SavePromptScreen : MonoBehaviour
 public class MenuTests
 {
 	// ---- scene building (as the engine's scene file would: strings empty, fields set)
-
-	static Component Inspect(Component c)
-	{
-		for (System.Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-				if (f.FieldType == typeof(string) && f.GetValue(c) == null)
-					f.SetValue(c, "");
-		return c;
-	}
 
 	static T Add<T>(GameObject go) where T : Component
 	{

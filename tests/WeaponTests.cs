@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using static GameScene;
 using Xunit;
 
 // Job 7: aim and shoot in the Game scene's objects (GameScene), with real touches (single-touch relative aiming:
@@ -88,16 +89,6 @@ public class WeaponTests
 		GameScene.Objects scene = GameScene.Current;
 		Assert.True(Host.RunUntil(() => scene.Aim.on && Target(scene) != null && Time.time > 2.5f, 10));
 		return scene;
-	}
-
-	// As the inspector stores them: no null strings on a weapon script.
-	static Component Inspect(Component c)
-	{
-		for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-				if (f.FieldType == typeof(string) && f.GetValue(c) == null)
-					f.SetValue(c, "");
-		return c;
 	}
 
 	// A weapon of the given script in the avatar's hand, in slot id.
