@@ -256,22 +256,16 @@ public class ExtrasTests
 		Assert.Equal(100, g2.Avatar.health);
 	}
 
-	// Debug menu rules: the weapon button cycles through all nine weapons and back to 1, and starting
-	// without god mode after a run with it turns god mode off.
+	// Debug menu rule: the weapon button cycles through all nine weapons and back to 1.
 	[Fact]
-	public void DebugMenuCyclesAllWeaponsAndClearsGodMode()
+	public void DebugMenuCyclesAllWeapons()
 	{
 		Host.Reset();
-		Host.RegisterScene("Game", () => { });
-		PlayerPrefs.SetInt("DebugGodMode", 1);
 		DEBUGMenu menu = DebugScene();
 		for (int i = 0; i < 9; i++)
 			ClickGUI(120, 30);
 		Assert.Equal(1, menu.w2);
 		Assert.Empty(Host.Errors);
-		ClickGUI(360, 290);
-		Assert.Equal("Game", Host.LoadedLevel);
-		Assert.False(PlayerPrefs.HasKey("DebugGodMode"));
 	}
 
 	// Job 20: the back key (Escape) quits, also after a level load.

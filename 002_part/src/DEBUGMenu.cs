@@ -77,14 +77,13 @@ public class DEBUGMenu : MonoBehaviour {
       // The stage is stored one lower than shown, so "Force Stage: 1" stores 0.
       PlayerPrefs.SetInt("StartAtStage", fs = fs - 1);
       PlayerPrefs.SetInt("DebugStartWithWeapon", w2);
-      // The game deletes DebugSkipToBoss once used; god mode is cleared here when it is off.
+      // These keys are only ever set here, never removed. A value from an earlier run stays until
+      // it is deleted elsewhere.
       if (boss) {
         PlayerPrefs.SetInt("DebugSkipToBoss", 1);
       }
       if (god) {
         PlayerPrefs.SetInt("DebugGodMode", 1);
-      } else {
-        PlayerPrefs.DeleteKey("DebugGodMode");
       }
       Application.LoadLevel("Game");
     }

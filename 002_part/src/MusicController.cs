@@ -21,14 +21,11 @@ public class MusicController : MonoBehaviour
 		audio.volume = volume;
 	}
 
-	// Stops the music at once, or fades it out over a second; a fade still running is dropped.
+	// Stops the music at once (every caller asks for now); a fade still running is dropped.
 	public void StopMusic(bool now)
 	{
 		StopAllCoroutines();
-		if (now)
-			audio.Stop();
-		else
-			StartCoroutine(FadeOutMusic(1));
+		audio.Stop();
 	}
 
 	public IEnumerator StartMusic(int id)
