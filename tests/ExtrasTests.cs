@@ -256,9 +256,10 @@ public class ExtrasTests
 		Assert.Equal(100, g2.Avatar.health);
 	}
 
-	// Debug menu rule: the weapon button cycles through all nine weapons and back to 1.
+	// Debug menu rules: the weapon button cycles through all nine weapons and back to 1; Flush
+	// deletes every pref; Main Menu loads the main menu.
 	[Fact]
-	public void DebugMenuCyclesAllWeapons()
+	public void DebugMenuCyclesAllWeaponsFlushesAndGoesToMainMenu()
 	{
 		Host.Reset();
 		DEBUGMenu menu = DebugScene();
@@ -266,6 +267,12 @@ public class ExtrasTests
 			ClickGUI(120, 30);
 		Assert.Equal(1, menu.w2);
 		Assert.Empty(Host.Errors);
+
+		PlayerPrefs.SetInt("SaveGameExists", 1);
+		ClickGUI(360, 90);
+		Assert.False(PlayerPrefs.HasKey("SaveGameExists"));
+		ClickGUI(120, 290);
+		Assert.Equal("MainMenu", Host.LoadedLevel);
 	}
 
 	// Job 20: the back key (Escape) quits, also after a level load.
