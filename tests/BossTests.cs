@@ -170,31 +170,6 @@ public class BossTests
 		return land;
 	}
 
-	// The laser (slot 8) with its beam, as in the scene.
-	static void Laser(GameScene.Objects sc)
-	{
-		GameObject go = new GameObject("WeaponFLaser");
-		go.transform.parent = sc.Avatar.avatar;
-		go.AddComponent(typeof(Animation));
-		go.AddComponent(typeof(Renderer));
-		go.AddComponent(typeof(AudioSource));
-		WeaponFLaser laser = (WeaponFLaser)Inspect(go.AddComponent(typeof(WeaponFLaser)));
-		laser.avatar = sc.Avatar.avatar.gameObject;
-		laser.avatarScript = sc.Avatar;
-		laser.WeaponController = sc.WC;
-		laser.weaponID = 8;
-		laser.AC = sc.Audio;
-		sc.Avatar.weaponScript[8] = laser;
-		WeaponLaserBeamController beam = (WeaponLaserBeamController)go.AddComponent(typeof(WeaponLaserBeamController));
-		beam.laser = laser;
-		beam.crosshair = sc.Aim.crosshair;
-		beam.laserBeamMesh = new GameObject("LaserBeamMesh");
-		beam.laserBeamMesh.AddComponent(typeof(Renderer));
-		beam.laserBeam = beam.laserBeamScale = beam.laserBeamMesh.transform;
-		beam.lense = new GameObject("Lense").transform;
-		beam.lense.position = new Vector3(0, 2, 0);
-	}
-
 	// The full build continuing a story game saved before that stage's boss wave (full health, the scene's ammo).
 	static void StoryBossWave(int stage, GameObject bossPrefab, int difficulty = 1)
 	{
@@ -216,7 +191,7 @@ public class BossTests
 		}
 		GameScene.Register(s =>
 		{
-			Laser(s);
+			GameScene.Laser(s);
 		});
 		Host.RegisterResource("Landscapes/" + GameScene.StagePrefabNames[3], ColbearLandscape());
 		Host.RegisterResource("Bosses/" + GameScene.BossPrefabNames[stage - 1], bossPrefab);

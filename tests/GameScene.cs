@@ -440,6 +440,32 @@ public static class GameScene
 		return c;
 	}
 
+	// The laser (slot 8) in the avatar's hand with its beam, as in the scene (used by the weapon and boss tests).
+	public static WeaponFLaser Laser(Objects sc)
+	{
+		GameObject go = new GameObject("WeaponFLaser");
+		go.transform.parent = sc.Avatar.avatar;
+		go.AddComponent(typeof(Animation));
+		go.AddComponent(typeof(Renderer));
+		go.AddComponent(typeof(AudioSource));
+		WeaponFLaser laser = (WeaponFLaser)Inspect(go.AddComponent(typeof(WeaponFLaser)));
+		laser.avatar = sc.Avatar.avatar.gameObject;
+		laser.avatarScript = sc.Avatar;
+		laser.WeaponController = sc.WC;
+		laser.weaponID = 8;
+		laser.AC = sc.Audio;
+		sc.Avatar.weaponScript[8] = laser;
+		WeaponLaserBeamController beam = (WeaponLaserBeamController)go.AddComponent(typeof(WeaponLaserBeamController));
+		beam.laser = laser;
+		beam.crosshair = sc.Aim.crosshair;
+		beam.laserBeamMesh = new GameObject("LaserBeamMesh");
+		beam.laserBeamMesh.AddComponent(typeof(Renderer));
+		beam.laserBeam = beam.laserBeamScale = beam.laserBeamMesh.transform;
+		beam.lense = new GameObject("Lense").transform;
+		beam.lense.position = new Vector3(0, 2, 0);
+		return laser;
+	}
+
 	// Screen point whose shot ray (WeaponController: from ScreenToWorldPoint(x,y,20) away from the camera)
 	// passes through world point p.
 	public static Vector2 ScreenPoint(Vector3 p)

@@ -200,16 +200,7 @@ public class WeaponTests
 		GameObject hug = null;
 		GameScene.Objects s = StartGame(sc =>
 		{
-			laser = (WeaponFLaser)Weapon(sc, 8, typeof(WeaponFLaser));
-			laser.AC = sc.Audio;
-			WeaponLaserBeamController beam = (WeaponLaserBeamController)laser.gameObject.AddComponent(typeof(WeaponLaserBeamController));
-			beam.laser = laser;
-			beam.crosshair = sc.Aim.crosshair;
-			beam.laserBeamMesh = new GameObject("LaserBeamMesh");
-			beam.laserBeamMesh.AddComponent(typeof(Renderer));
-			beam.laserBeam = beam.laserBeamScale = beam.laserBeamMesh.transform;
-			beam.lense = new GameObject("Lense").transform;
-			beam.lense.position = new Vector3(0, 2, 0);
+			laser = GameScene.Laser(sc);
 			sc.WC.secondaryWeapon = 8;
 
 			flamer = (WeaponFFlamethrower)Weapon(sc, 5, typeof(WeaponFFlamethrower));
