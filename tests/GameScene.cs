@@ -7,21 +7,10 @@
 //   GameScene.ScreenPoint(worldPos)            // screen point whose shot ray (WeaponController.Rifle) passes worldPos
 // Boss prefabs are not registered here: register them under "Bosses/" + GameScene.BossPrefabNames[stage-1].
 // The pause menu prefab is not registered here either: its path is GameScene.PauseMenuPath.
-// Leaderboard below is a stand-in for the outside leaderboard plugin object (openFeint), recording what it is sent.
+// The openFeint object holds stubs/Leaderboard.cs, the stand-in for the outside leaderboard plugin.
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
-
-public class Leaderboard : MonoBehaviour
-{
-	public List<string> Calls = new List<string>();
-	public void SubmitScore(int score) { Calls.Add("SubmitScore " + score); }
-	public void SubmitScore2(float score) { Calls.Add("SubmitScore2 " + score); }
-	public void SubmitScore3(int score) { Calls.Add("SubmitScore3 " + score); }
-	public void SendChallenge() { Calls.Add("SendChallenge"); }
-	public void UnlockAchievement(string id) { Calls.Add("UnlockAchievement " + id); }
-}
 
 public static class GameScene
 {

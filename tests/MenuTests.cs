@@ -119,6 +119,7 @@ public class MenuTests
 		public NewGameMenu New;
 		public Options Opt;
 		public SavePromptScreen Prompt;
+		public Leaderboard Leaderboard;
 		public Slider Sound, Music;
 		public AudioSource Tune;
 		public AudioController AC;
@@ -149,6 +150,7 @@ public class MenuTests
 		m.Main.mouse.buttonArray = m.Main.buttons.buttonArray;
 		m.Main.allMovies = Child(main, "AllMovies");
 		m.Main.OpenFeintStuff = Child(main, "OpenFeintStuff");
+		m.Leaderboard = Add<Leaderboard>(m.Main.OpenFeintStuff);
 		m.Main.MainMenuGO = main;
 		m.Main.zombieSurvivalButton = B["Zombie"];
 		m.Main.playMovieButton = B["Movies"];
@@ -267,10 +269,10 @@ public class MenuTests
 
 	static Vector2 At(string button) { return Centre(B[button]); }
 
-	// The menu's screens as Expect names them: "new" (takes input) or "prompt" (shown).
+	// The menu's screens as Expect names them: "new" (takes input), "prompt" (shown) or "leaderboard" (opened).
 	static bool MenuShows(string screen)
 	{
-		return screen == "prompt" ? M.Prompt.shown : M.New.buttons.inputOK;
+		return screen == "leaderboard" ? M.Leaderboard.Calls.Contains("LaunchOpenFeint") : screen == "prompt" ? M.Prompt.shown : M.New.buttons.inputOK;
 	}
 
 	// ---- the 3D main menu (MainMenuGUI): seven screens of GUIButtons (80x30 px areas)
@@ -424,6 +426,7 @@ public class MenuTests
 	[InlineData("full SaveGameExists=1", "NewGame", "prompt")]
 	[InlineData("", "NewGame", "@Game")]
 	[InlineData("", "OpenFeint", "@Credits Shop=1")]
+	[InlineData("full", "OpenFeint", "leaderboard stay")]
 	[InlineData("full SaveGameExists=1 SaveStage=3 Weapon4Unlocked=1", "Zombie", "@Game Survival=1 Difficulty=1 Zombie=1 SaveGameExists=- SaveStage=- Weapon4Unlocked=-")]
 	[InlineData("full", "Movies", "@PlayAllMovies")]
 	[InlineData("full", "^Quit", "quit")]
@@ -553,6 +556,27 @@ public class MenuTests
 		Tap(options.buttons.buttonArray[1]);	// Return to main menu
 		Assert.True(Host.RunUntil(() => Host.LoadedLevel == "MainMenu", 10));
 		Assert.Equal(1f, Time.timeScale);
+		Assert.Empty(Host.Errors);
+	}
+
+	// Job 10 from the menus: survival lost, back to the main menu, then zombie survival: nothing of the lost game comes along.
+	[Fact]
+	public void Job10_SurvivalLostThenZombieSurvivalStartsWithoutTheLostGamesEnemies()
+	{
+		StartMainMenu("full PrefsAimAbsolute=1 StartNumEnemies=40");
+		GameScene.Register();
+		Taps("NewGame Survival", At);
+		Assert.True(Host.RunUntil(() => Host.LoadedLevel == "Game", 20));
+		Assert.True(Host.RunUntil(() => GameScene.Current.Avatar.dead, 90));
+		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectsOfType(typeof(endScreenController)).Length == 1, 20));
+		Host.Run(5);
+		Host.Tap(new Vector2(400, 240));
+		Assert.True(Host.RunUntil(() => Host.LoadedLevel == "MainMenu", 10));
+		Host.Step();
+		Taps("Zombie", At);
+		Assert.True(Host.RunUntil(() => Host.LoadedLevel == "Game", 20));
+		Assert.True(Host.RunUntil(() => GameScene.Current.GC.numSpawned > 0, 20));
+		Assert.All(UnityEngine.Object.FindObjectsOfType(typeof(EnemyController)), e => Assert.Contains("Zombie", e.name));
 		Assert.Empty(Host.Errors);
 	}
 

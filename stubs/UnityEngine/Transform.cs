@@ -40,13 +40,13 @@ namespace UnityEngine
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-		// Setting the parent keeps the world position, rotation and scale.
+		// Setting the parent keeps the world position, rotation and scale; a destroyed parent is none.
 		public Transform parent
 		{
 			get { return p; }
 			set
 			{
-				Transform np = value;
+				Transform np = value ? value : null;
 				if (ReferenceEquals(np, p))
 					return;
 				Vector3 wp = position;
