@@ -43,14 +43,16 @@ public class ExtrasTests
 	static readonly string[] LossMovies = { "end_loss", "BearberShop_loss", "Bearzerker_loss", "Marecraft_loss", "Colbear_loss", "Colbear_loss2", "Zombies_loss" };
 	const string Videos = "/sdcard/data/battlebears1/videos/";
 
-	// Job 14: the movies menu greys unwatched movies, plays the chosen one and all loss movies in turn
-	// through the MoviePlayer prefab on the device player, and Back returns to the main menu.
+	// Job 14 (full build): the movies menu greys unwatched movies, plays the chosen one and all loss movies
+	// in turn as .mp4 files through the MoviePlayer prefab on the device player, and Back returns to the
+	// main menu.
 	[Fact]
 	public void MoviesMenuPlaysWatchedAndLossMoviesAndGoesBack()
 	{
 		Host.Reset();
 		Host.RegisterScene("Boot", () => { });
 		Host.RegisterScene("MainMenu", () => { });
+		PlayerPrefs.SetInt("Full Version", 1);
 		PlayerPrefs.SetInt("cutScene01_FINAL.mp4", 1);
 		PlayerPrefs.SetInt("LoseCutScenes.mp4", 1);
 		PlayerPrefs.SetInt("tutorial.mp4", 1);
@@ -93,7 +95,7 @@ public class ExtrasTests
 		Host.Run(0.5f);
 		Click(tutorial);
 		Host.Run(0.5f);
-		Assert.Equal(System.Array.ConvertAll(LossMovies, m => Videos + m), Host.MoviesPlayed.GetRange(1, 7));
+		Assert.Equal(System.Array.ConvertAll(LossMovies, m => Videos + m + ".mp4"), Host.MoviesPlayed.GetRange(1, 7));
 		Assert.Equal("tutorial.m4v", Host.MoviesPlayed[8]);
 
 		Click(back);

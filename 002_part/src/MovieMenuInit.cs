@@ -55,7 +55,7 @@ public class MovieMenuInit : MonoBehaviour
 		public virtual IEnumerator PlayLoss()
 		{
 				AC.PlaySound(0);
-				string[] mLossArray = new string[]{"end_loss", "BearberShop_loss", "Bearzerker_loss", "Marecraft_loss", "Colbear_loss", "Colbear_loss2", "Zombies_loss"};
+				string[] mLossArray = new string[]{"end_loss.mp4", "BearberShop_loss.mp4", "Bearzerker_loss.mp4", "Marecraft_loss.mp4", "Colbear_loss.mp4", "Colbear_loss2.mp4", "Zombies_loss.mp4"};
 				// Plays the loss movies one after another, each in its own player.
 				foreach (string mLoss in mLossArray) {
 						yield return StartCoroutine(PlayMovie(mLoss));
