@@ -137,8 +137,20 @@ public class ExtrasTests
 			c.TWCredit = new Rect(40, 380, 120, 40);
 			c.SHRTShop = new Rect(200, 300, 120, 40);
 			c.SDShop = new Rect(200, 380, 120, 40);
+			c.BBTShop = new Rect(200, 220, 120, 40);
+			Add<GUIText>(new GameObject("StatusText"));
 		});
 		return s;
+	}
+
+	// The shop page is reached with the store manager made (by the Bootloader, as in StoreTests).
+	static void ShopPage()
+	{
+		StoreTests.RegisterBootloader();
+		Host.LoadScene("Bootloader");
+		Host.Step();
+		PlayerPrefs.SetInt("Shop", 1);
+		Host.LoadScene("Credits");
 	}
 
 	// Content y of a link -> screen y of a finger on it at scroll 0.
@@ -177,8 +189,7 @@ public class ExtrasTests
 		Host.Tap(new Vector2(440, 300));
 		Assert.True(Host.RunUntil(() => Host.LoadedLevel == "MainMenu", 5));
 
-		PlayerPrefs.SetInt("Shop", 1);
-		Host.LoadScene("Credits");
+		ShopPage();
 		Assert.True(Host.RunUntil(() => s.Scroller.on, 5));
 		Assert.Same(s.Store[0], s.Scroller.panel[0].texture);
 		Host.Tap(OnLink(250, 320));
@@ -209,6 +220,31 @@ public class ExtrasTests
 		Host.Run(1);
 		Assert.Single(Host.OpenedURLs);
 		Assert.True(s.Scroller.transform.position.y > 0.2f);
+	}
+
+	// Jobs 15 and 16: the shop page shows the store's status; a tap on the upgrade panel starts the
+	// purchase, which the unpaid store refuses; an approved one succeeds and returns to the main menu.
+	[Fact]
+	public void ShopPageUpgradePanelStartsThePurchase()
+	{
+		Host.Reset();
+		StoreInterface.approveNextPurchase = false;
+		CreditsScene s = RegisterCredits();
+		ShopPage();
+		Assert.True(Host.RunUntil(() => s.Scroller.on, 5));
+		GUIText status = GameObject.Find("StatusText").guiText;
+		Assert.Equal("Continue the Adventure!", status.text);
+		Host.Tap(OnLink(250, 240));
+		Assert.StartsWith("Connecting to\nApple Store", status.text);
+		Host.Run(4);
+		Assert.Equal("Transaction Error", status.text);
+
+		StoreInterface.approveNextPurchase = true;
+		Host.Tap(OnLink(250, 240));
+		Assert.True(Host.RunUntil(() => Host.LoadedLevel == "MainMenu", 4));
+		Assert.Equal("Success!", status.text);
+		Assert.False(PlayerPrefs.HasKey("Full Version"));
+		Assert.Empty(Host.Errors);
 	}
 
 	static DEBUGMenu DebugScene()

@@ -9,7 +9,7 @@ public class StoreTests
 
 	// The Bootloader scene: one object whose StoreManager field holds the store manager prefab
 	// (StoreManager + BuyMenuManager, with its own status text).
-	static void RegisterBootloader()
+	internal static void RegisterBootloader()
 	{
 		GameObject store = Host.Prefab("StoreManager");
 		store.AddComponent(typeof(StoreManager));

@@ -92,12 +92,14 @@ public class CreditsScroller : MonoBehaviour {
 		// Overrides the inspector value of the scroll limit every start.
 		creditRange.y = 7.15f;
 		
-		// A nonzero Shop pref swaps the four panels to store textures and picks music track 1.
+		// A nonzero Shop pref swaps the four panels to store textures, puts the store manager's status
+		// on the page and picks music track 1.
 		if(PlayerPrefs.GetInt("Shop") != 0)
 		{
 			for(int i = 0; i < 4; i++) {
 				panel[i].texture = (Texture)Resources.Load("Store/Store_" + (i + 1), typeof(Texture));
 			}
+			GameObject.Find("StoreManager(Clone)").SendMessage("SetStatusTextCredits");
 			MC.StartCoroutine(MC.StartMusic(1));
 		}
 		else
@@ -216,7 +218,7 @@ public class CreditsScroller : MonoBehaviour {
 						if(Mathf.Abs(DeltaX) < 5f) {//If movement is smaller than 5 px eg. button press instead of swipe
 							
 							if(BBTShop.Contains(inputPos)){
-								
+								GameObject.Find("StoreManager(Clone)").SendMessage("OnGUIButtonClicked");
 							} else if(SHRTShop.Contains(inputPos))				
 								Application.OpenURL("http://store.example/store");
 							else if(SDShop.Contains(inputPos))
