@@ -43,14 +43,16 @@ public class ExtrasTests
 	static readonly string[] LossMovies = { "end_loss", "BearberShop_loss", "Bearzerker_loss", "Marecraft_loss", "Colbear_loss", "Colbear_loss2", "Zombies_loss" };
 	const string Videos = "/sdcard/data/battlebears1/videos/";
 
-	// Job 14: the movies menu greys unwatched movies, plays the chosen one and all loss movies in turn
-	// through the MoviePlayer prefab on the device player, and Back returns to the main menu.
+	// Job 14 (full build): the movies menu greys unwatched movies, plays the chosen one and all loss movies
+	// in turn as .mp4 files through the MoviePlayer prefab on the device player, and Back returns to the
+	// main menu.
 	[Fact]
 	public void MoviesMenuPlaysWatchedAndLossMoviesAndGoesBack()
 	{
 		Host.Reset();
 		Host.RegisterScene("Boot", () => { });
 		Host.RegisterScene("MainMenu", () => { });
+		PlayerPrefs.SetInt("Full Version", 1);
 		PlayerPrefs.SetInt("cutScene01_FINAL.mp4", 1);
 		PlayerPrefs.SetInt("LoseCutScenes.mp4", 1);
 		PlayerPrefs.SetInt("tutorial.mp4", 1);
@@ -93,7 +95,7 @@ public class ExtrasTests
 		Host.Run(0.5f);
 		Click(tutorial);
 		Host.Run(0.5f);
-		Assert.Equal(System.Array.ConvertAll(LossMovies, m => Videos + m), Host.MoviesPlayed.GetRange(1, 7));
+		Assert.Equal(System.Array.ConvertAll(LossMovies, m => Videos + m + ".mp4"), Host.MoviesPlayed.GetRange(1, 7));
 		Assert.Equal("tutorial.m4v", Host.MoviesPlayed[8]);
 
 		Click(back);
@@ -135,8 +137,20 @@ public class ExtrasTests
 			c.TWCredit = new Rect(40, 380, 120, 40);
 			c.SHRTShop = new Rect(200, 300, 120, 40);
 			c.SDShop = new Rect(200, 380, 120, 40);
+			c.BBTShop = new Rect(200, 220, 120, 40);
+			Add<GUIText>(new GameObject("StatusText"));
 		});
 		return s;
+	}
+
+	// The shop page is reached with the store manager made (by the Bootloader, as in StoreTests).
+	static void ShopPage()
+	{
+		StoreTests.RegisterBootloader();
+		Host.LoadScene("Bootloader");
+		Host.Step();
+		PlayerPrefs.SetInt("Shop", 1);
+		Host.LoadScene("Credits");
 	}
 
 	// Content y of a link -> screen y of a finger on it at scroll 0.
@@ -175,8 +189,7 @@ public class ExtrasTests
 		Host.Tap(new Vector2(440, 300));
 		Assert.True(Host.RunUntil(() => Host.LoadedLevel == "MainMenu", 5));
 
-		PlayerPrefs.SetInt("Shop", 1);
-		Host.LoadScene("Credits");
+		ShopPage();
 		Assert.True(Host.RunUntil(() => s.Scroller.on, 5));
 		Assert.Same(s.Store[0], s.Scroller.panel[0].texture);
 		Host.Tap(OnLink(250, 320));
@@ -207,6 +220,31 @@ public class ExtrasTests
 		Host.Run(1);
 		Assert.Single(Host.OpenedURLs);
 		Assert.True(s.Scroller.transform.position.y > 0.2f);
+	}
+
+	// Jobs 15 and 16: the shop page shows the store's status; a tap on the upgrade panel starts the
+	// purchase, which the unpaid store refuses; an approved one succeeds and returns to the main menu.
+	[Fact]
+	public void ShopPageUpgradePanelStartsThePurchase()
+	{
+		Host.Reset();
+		StoreInterface.approveNextPurchase = false;
+		CreditsScene s = RegisterCredits();
+		ShopPage();
+		Assert.True(Host.RunUntil(() => s.Scroller.on, 5));
+		GUIText status = GameObject.Find("StatusText").guiText;
+		Assert.Equal("Continue the Adventure!", status.text);
+		Host.Tap(OnLink(250, 240));
+		Assert.StartsWith("Connecting to\nApple Store", status.text);
+		Host.Run(4);
+		Assert.Equal("Transaction Error", status.text);
+
+		StoreInterface.approveNextPurchase = true;
+		Host.Tap(OnLink(250, 240));
+		Assert.True(Host.RunUntil(() => Host.LoadedLevel == "MainMenu", 4));
+		Assert.Equal("Success!", status.text);
+		Assert.False(PlayerPrefs.HasKey("Full Version"));
+		Assert.Empty(Host.Errors);
 	}
 
 	static DEBUGMenu DebugScene()
