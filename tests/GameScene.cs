@@ -160,8 +160,8 @@ public static class GameScene
 		s.WDiff.HardAmmoRestock = new[] { 0, 10, 3, 2, 1, 60, 6, 100, 30, 12, 15, 3 };
 		s.WDiff.HardAmmoMax = (int[])s.WC.ammoMax.Clone();
 
-		GameObject aimGO = new GameObject("Aim");
-		s.Aim = (AimWithRelativeTouch)Inspect(aimGO.AddComponent(typeof(AimWithRelativeTouch)));
+		// The aim script sits on the object tagged Weapon, where Options and DamageTaker look for it.
+		s.Aim = (AimWithRelativeTouch)Inspect(wcGO.AddComponent(typeof(AimWithRelativeTouch)));
 		s.Aim.crosshair = cross;
 		s.Aim.WeaponController = s.WC;
 		s.Aim.weaponSwapButtonRect = new Rect(700, 0, 100, 100);

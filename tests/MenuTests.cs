@@ -6,15 +6,6 @@ using UnityEngine;
 using static GameScene;
 using Xunit;
 
-// Stand-in for the save prompt screen (menu screen 3), whose script is not in the project: it
-// records what MenuController tells it.
-public class SavePromptScreen : MonoBehaviour
-{
-	public bool shown;
-	public void Activate() { shown = true; }
-	public void Deactivate() { shown = false; }
-}
-
 // Jobs 2, 3, 4, 5 and 13: the main menu (MenuController with its screens), the new-game screen,
 // the options, the 3D GUIButton main menu (MainMenuGUI) and the pause menu in the Game scene.
 public class MenuTests
@@ -118,7 +109,7 @@ public class MenuTests
 		public MainMenu Main;
 		public NewGameMenu New;
 		public Options Opt;
-		public SavePromptScreen Prompt;
+		public SavePrompt Prompt;
 		public Leaderboard Leaderboard;
 		public Slider Sound, Music;
 		public AudioSource Tune;
@@ -201,14 +192,18 @@ public class MenuTests
 		m.Opt.sliders = Add<SliderProcessor>(opt);
 		m.Sound = SliderAt(opt, "Sound", "PrefsSound", 170);
 		m.Music = SliderAt(opt, "Music", "PrefsMusic", 130);
-		m.Sound.message = "ReInitializeAllAudioControllers";
-		m.Sound.messageTarget = opt;
+		m.Sound.message = m.Music.message = "ReInitializeAllAudioControllers";
+		m.Sound.messageTarget = m.Music.messageTarget = opt;
 		m.Opt.sliders.sliderArray = new[] { m.Sound, m.Music };
 		m.Opt.hider = Child(opt, "Hider");
 
 		// screen 3: save prompt
 		GameObject prompt = Child(root, "SavePrompt");
-		m.Prompt = Add<SavePromptScreen>(prompt);
+		m.Prompt = Add<SavePrompt>(prompt);
+		m.Prompt.MenuController = m.MC;
+		m.Prompt.buttons = Add<ButtonProcessor>(prompt);
+		m.Prompt.mouse = Add<MouseControl>(prompt);
+		m.Prompt.buttons.buttonArray = m.Prompt.mouse.buttonArray = new[] { Btn(prompt, "Yes", prompt, "Yes", 200, 150), Btn(prompt, "No", prompt, "No", 300, 150) };
 
 		m.MC.screens = new[] { main, ng, opt, prompt };
 		m.New.difficultyFoldout.SetActiveRecursively(false);
@@ -227,6 +222,17 @@ public class MenuTests
 		s.maxPos = 350;
 		s.img = Tex(go, name + "Knob", new Rect(350, y, 20, 30));
 		return s;
+	}
+
+	// Drags the slider knob at height y by dx px.
+	static void DragKnob(float y, float dx)
+	{
+		Host.SetTouches(new Touch(0, new Vector2(360, y), TouchPhase.Began, Vector2.zero, 1));
+		Host.Step();
+		Host.SetTouches(new Touch(0, new Vector2(360 + dx, y), TouchPhase.Moved, new Vector2(dx, 0), 1));
+		Host.Step();
+		Host.SetTouches(new Touch(0, new Vector2(360 + dx, y), TouchPhase.Ended, Vector2.zero, 1));
+		Host.Step();
 	}
 
 	static Menu M;
@@ -267,12 +273,13 @@ public class MenuTests
 
 	static bool Shows(ButtonProcessor screen) { return Host.RunUntil(() => screen.inputOK, 5); }
 
-	static Vector2 At(string button) { return Centre(B[button]); }
+	// A button's centre; "GodMode" is the new-game screen's god-mode area (LevelSelectorAndGodModeButtons).
+	static Vector2 At(string button) { return button == "GodMode" ? new Vector2(280, 140) : Centre(B[button]); }
 
-	// The menu's screens as Expect names them: "new" (takes input), "prompt" (shown) or "leaderboard" (opened).
+	// The menu's screens as Expect names them: "new" or "prompt" (takes input), or "leaderboard" (opened).
 	static bool MenuShows(string screen)
 	{
-		return screen == "leaderboard" ? M.Leaderboard.Calls.Contains("LaunchOpenFeint") : screen == "prompt" ? M.Prompt.shown : M.New.buttons.inputOK;
+		return screen == "leaderboard" ? M.Leaderboard.Calls.Contains("LaunchOpenFeint") : screen == "prompt" ? M.Prompt.buttons.inputOK : M.New.buttons.inputOK;
 	}
 
 	// ---- the 3D main menu (MainMenuGUI): seven screens of GUIButtons (80x30 px areas)
@@ -424,6 +431,9 @@ public class MenuTests
 	[Theory]
 	[InlineData("full SaveGameExists=1", "Continue", "@Game")]
 	[InlineData("full SaveGameExists=1", "NewGame", "prompt")]
+	[InlineData("full SaveGameExists=1", "NewGame Yes", "new")]
+	[InlineData("full SaveGameExists=1", "NewGame No Continue", "@Game")]
+	[InlineData("full", "NewGame GodMode", "@Game GodMode=1 Difficulty=2 StartAtStage=4")]
 	[InlineData("", "NewGame", "@Game")]
 	[InlineData("", "OpenFeint", "@Credits Shop=1")]
 	[InlineData("full", "OpenFeint", "leaderboard stay")]
@@ -477,13 +487,7 @@ public class MenuTests
 		Taps("Style", At);
 		Assert.Equal(1, PlayerPrefs.GetInt("PrefsAimAbsolute"));
 
-		// Drag the sound knob 60 px to the left: 40 %.
-		Host.SetTouches(new Touch(0, new Vector2(360, 185), TouchPhase.Began, Vector2.zero, 1));
-		Host.Step();
-		Host.SetTouches(new Touch(0, new Vector2(300, 185), TouchPhase.Moved, new Vector2(-60, 0), 1));
-		Host.Step();
-		Host.SetTouches(new Touch(0, new Vector2(300, 185), TouchPhase.Ended, Vector2.zero, 1));
-		Host.Step();
+		DragKnob(185, -60);	// the sound knob 60 px to the left: 40 %
 		Assert.Equal(40, PlayerPrefs.GetInt("PrefsSound"));
 		Assert.Equal(0.4f, M.AC.audio.volume, 3);
 
@@ -552,6 +556,8 @@ public class MenuTests
 		Assert.True(Shows(options.buttons));
 		Assert.Equal(0f, Time.timeScale);
 		Assert.False(options.hider);
+		Tap(options.buttons.buttonArray[0]);	// aim style: relative
+		Assert.True(s.Aim.relative);
 
 		Tap(options.buttons.buttonArray[1]);	// Return to main menu
 		Assert.True(Host.RunUntil(() => Host.LoadedLevel == "MainMenu", 10));
@@ -616,6 +622,17 @@ public class MenuTests
 		Host.Step();
 		Assert.Equal(70, PlayerPrefs.GetInt("PrefsSound"));
 		Assert.Equal(0.7f, M.AC.audio.volume, 3);
+	}
+
+	[Fact]
+	public void Faults_MusicSliderReachesThePlayingMusicAtOnce()
+	{
+		StartMainMenu("");
+		Taps("Options", At);
+		Assert.True(Shows(M.Opt.buttons));
+		DragKnob(145, -70);
+		Assert.Equal(30, PlayerPrefs.GetInt("PrefsMusic"));
+		Assert.Equal(0.3f, M.Tune.volume, 3);
 	}
 
 	[Fact]

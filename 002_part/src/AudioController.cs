@@ -15,7 +15,7 @@ public class AudioController : MonoBehaviour
 	}
 
 	// Re-reads the sound option; Options calls it on every AudioController after a change.
-	public void Initialize()
+	public virtual void Initialize()
 	{
 		int volume = PlayerPrefs.HasKey("PrefsSound") ? PlayerPrefs.GetInt("PrefsSound") : 100;
 		on = volume > 0;

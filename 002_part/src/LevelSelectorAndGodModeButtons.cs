@@ -73,12 +73,12 @@ public class LevelSelectorAndGodModeButtons : MonoBehaviour
                 }
                 else if (buttons.inputOK)
                 {
-                    // This button starts at difficulty 2, stage 4, and clears GodMode.
+                    // This button starts at difficulty 2, stage 4, with GodMode on.
                     if (oliver.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y)))
                     {
                         PlayerPrefs.SetInt("Difficulty", 2);
                         PlayerPrefs.SetInt("StartAtStage", 4);
-                        PlayerPrefs.SetInt("GodMode", 0);
+                        PlayerPrefs.SetInt("GodMode", 1);
                         NewLevelScript.StartCoroutine_Auto(NewLevelScript.PlayStory());
                     }
                 }

@@ -4,18 +4,14 @@ using System.Collections;
 // Plays the music on its own audio source at the music option's volume (PrefsMusic, 0-100).
 // Scenes find it by the tag "MusicController". Tracks are Resources paths: GameController plays
 // 0-4 for the stages and 5-9 for the boss battles (the menu's tune is the source's own clip).
+// It is the AudioController of the music, so the options' re-initialisation reaches it at once.
 [System.Serializable]
-public class MusicController : MonoBehaviour
+public class MusicController : AudioController
 {
 	public string[] music = new string[10];
 	private float volume = 1;
 
-	public void Start()
-	{
-		Initialize();
-	}
-
-	public void Initialize()
+	public override void Initialize()
 	{
 		volume = (PlayerPrefs.HasKey("PrefsMusic") ? PlayerPrefs.GetInt("PrefsMusic") : 100) / 100f;
 		audio.volume = volume;
