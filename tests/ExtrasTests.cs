@@ -275,6 +275,27 @@ public class ExtrasTests
 		Assert.Equal("MainMenu", Host.LoadedLevel);
 	}
 
+	// Job 18: Force Stage 5 and Skip to Boss: after the last boss the game is won, once.
+	[Fact]
+	public void DebugMenuSkipToTheLastBossWinsTheGame()
+	{
+		Host.Reset();
+		PlayerPrefs.SetInt("Full Version", 1);
+		GameScene.Register();
+		GameObject boss = Host.Prefab("Boss");
+		boss.AddComponent(typeof(GameTests.TestBoss));
+		Host.RegisterResource("Bosses/" + GameScene.BossPrefabNames[4], boss);
+		DebugScene();
+		for (int i = 0; i < 4; i++)
+			ClickGUI(360, 30);
+		ClickGUI(120, 150);
+		ClickGUI(360, 290);
+		Assert.True(Host.RunUntil(() => Host.LoadedLevel == "MainMenu", 60));
+		Assert.Single(Host.MoviesPlayed, m => m.EndsWith("cutScene06_FINAL.mp4"));
+		Assert.Equal(1, PlayerPrefs.GetInt("UnlockSurvivalMode"));
+		Assert.Empty(Host.Errors);
+	}
+
 	// Job 20: the back key (Escape) quits, also after a level load.
 	[Fact]
 	public void BackKeyQuits()

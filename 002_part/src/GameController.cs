@@ -185,9 +185,9 @@ public class GameController : MonoBehaviour {
 		// through GameLost.
 		if (survivalMode) {numStages = 9999;}
 		if (PlayerPrefs.HasKey("IntroMovie")) {PlayerPrefs.DeleteKey("IntroMovie");}
-		// The loop only counts how many stages remain. StartStage advances stage itself, which
-		// lets a loaded save resume at a later stage.
-		for(int i = stage;i < numStages;i++) {		// start at a stage other than 0
+		// The loop follows stage, which StartStage advances (or sets, for a boss jump), so a loaded
+		// save or a jump goes on from its stage and the game is won after the last stage.
+		while(stage < numStages) {		// start at a stage other than 0
 			yield return StartCoroutine(StartStage());
 		}
 		StartCoroutine(GameWon());
