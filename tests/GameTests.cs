@@ -33,6 +33,12 @@ public class GameTests
 		}
 	}
 
+	static void Given(string prefs)
+	{
+		foreach (string kv in prefs.Split(' '))
+			PlayerPrefs.SetInt(kv.Split('=')[0], int.Parse(kv.Split('=')[1]));
+	}
+
 	static List<EnemyController> Enemies()
 	{
 		return Object.FindObjectsOfType(typeof(EnemyController)).Cast<EnemyController>().Where(e => e && !e.dead).ToList();
@@ -263,6 +269,29 @@ public class GameTests
 		Assert.EndsWith("cutScene06_FINAL.mp4", Host.MoviesPlayed.Last());
 		Assert.False(PlayerPrefs.HasKey("SaveGameExists"));
 		Assert.Empty(Host.Errors);
+	}
+
+	// Rule (job 12): winning adds the last wave's statistics once. Continued before the last boss; with
+	// dual-touch relative aiming a tap fires.
+	[Fact]
+	public void WinningCountsTheLastWavesShotsOnce()
+	{
+		StoryPrefs(0);
+		Given("SaveGameExists=1 SaveStage=5 SaveWave=4 SaveHealth=100 PrefsAimAbsolute=0 DualTouch=1");
+		GameScene.Register();
+		RegisterBosses();
+		Host.LoadScene("Game");
+		GameController gc = GameScene.Current.GC;
+		Assert.True(Host.RunUntil(() => gc.inBossBattle, 40));
+		for (int i = 0; i < 3; i++)
+		{
+			Host.Tap(new Vector2(400, 200));
+			Host.Run(1);
+		}
+		int shots = gc.numShotsFired;
+		Assert.True(Host.RunUntil(() => Banner() == "GAME COMPLETE", 10));
+		Assert.True(shots > 0);
+		Assert.Equal(shots, PlayerPrefs.GetInt("StatsNumShotsFired"));
 	}
 
 	// Rule: the buy menu opens on the item restocked last time (here the pot of gold, item 9 on the left).

@@ -806,7 +806,6 @@ public class GameController : MonoBehaviour {
 		PlayerPrefs.SetInt("LoseCutScenes.mp4",1); // needs to be played, if won all movies have now been played
 		pauseMenu.AlwaysOff();
 		introText.DisplayText("GAME COMPLETE");
-		yield return StartCoroutine(UpdateStatistics());
 		
 		PlayerPrefs.SetInt("UnlockSurvivalMode", 1);
 	
