@@ -191,6 +191,29 @@ public class WeaponTests
 		Assert.Equal("6/24", s.WC.ammoDisplay.text);
 	}
 
+	// Rule: the swap button is refused with the swearaphone (3), the pot of gold (4) or the flamethrower (5) in
+	// hand, in each touch style (the absolute ones name 3 and 4).
+	[Theory]
+	[InlineData(0, 0, 5)]
+	[InlineData(1, 0, 3)]
+	[InlineData(0, 1, 4)]
+	[InlineData(1, 1, 3)]
+	public void SwapIsRefusedWithASingleUseWeaponInHand(int dualTouch, int absolute, int weapon)
+	{
+		GameScene.Objects s = StartGame(sc =>
+		{
+			PlayerPrefs.SetInt("DualTouch", dualTouch);
+			PlayerPrefs.SetInt("PrefsAimAbsolute", absolute);
+			sc.WC.secondaryWeapon = weapon;
+		});
+		for (int i = 0; i < 2; i++)
+		{
+			Host.Tap(SwapButton);
+			Host.Run(0.3f);
+			Assert.Equal(weapon, s.WC.activeWeapon);
+		}
+	}
+
 	// The laser (slot 8, the secondary) with its beam, and the flamethrower (slot 5) with its flames, as in the scene.
 	[Fact]
 	public void LaserBeamHitsBossProjectileAndEnemyAndFlamesBurnAnEnemy()

@@ -227,7 +227,7 @@ public class AimWithRelativeTouch : MonoBehaviour
 				   // tap on the button swaps weapons, and a tap anywhere else fires.
 				   if(!(Time.time - fingerStartTime[finger] > 0.5f)){
 				     if (weaponSwapButtonRect.Contains(new Vector2(fingerPos[finger].x, 480-fingerPos[finger].y))){
-				  	   if (WeaponController.activeWeapon != 3 || WeaponController.activeWeapon != 4 || WeaponController.activeWeapon != 5){
+				  	   if (WeaponController.activeWeapon != 3 && WeaponController.activeWeapon != 4 && WeaponController.activeWeapon != 5){
 				    	  // Swap only if the secondary weapon has ammo, counting both reserve and
 				    	  // clip. Otherwise reload.
 				    	  if (WeaponController.ammoAmount[WeaponController.secondaryWeapon] + WeaponController.ammoClip[WeaponController.secondaryWeapon] > 0)
@@ -258,7 +258,7 @@ public class AimWithRelativeTouch : MonoBehaviour
 				    fingerStartedOnButton[T.fingerId] = true;
 				  }else if(T.phase == TouchPhase.Ended){
 				    if (fingerStartedOnButton[T.fingerId]){
-					  if ( WeaponController.activeWeapon != 3 || WeaponController.activeWeapon != 4 ){
+					  if ( WeaponController.activeWeapon != 3 && WeaponController.activeWeapon != 4 ){
 					    WeaponController.SwapWeapon();
 					    fingerStartedOnButton[T.fingerId] = false;
 					  }
@@ -346,7 +346,7 @@ public class AimWithRelativeTouch : MonoBehaviour
 			  // for dual touch.
 			  if (!fingerActive[finger] && fingerActiveLastFrame[finger] && !(Time.time - fingerStartTime[finger] >= 0.4f)
 			      && weaponSwapButtonRect.Contains(new Vector2(fingerPos[finger].x, 480-fingerPos[finger].y))){
-				if (WeaponController.activeWeapon != 3 || WeaponController.activeWeapon != 4 || WeaponController.activeWeapon != 5){
+				if (WeaponController.activeWeapon != 3 && WeaponController.activeWeapon != 4 && WeaponController.activeWeapon != 5){
 				  if (WeaponController.ammoAmount[WeaponController.secondaryWeapon] + WeaponController.ammoClip[WeaponController.secondaryWeapon] > 0)
 				    WeaponController.SwapWeapon();
 				  else
@@ -363,7 +363,7 @@ public class AimWithRelativeTouch : MonoBehaviour
 				  fingerStartedOnButton[T.fingerId] = true;
 				}else if(T.phase == TouchPhase.Ended){
 				  if (fingerStartedOnButton[T.fingerId]){
-					if ( WeaponController.activeWeapon != 3 || WeaponController.activeWeapon != 4 ){
+					if ( WeaponController.activeWeapon != 3 && WeaponController.activeWeapon != 4 ){
 					  WeaponController.SwapWeapon();
 					  fingerStartedOnButton[T.fingerId] = false;
 					}
@@ -436,7 +436,7 @@ public class AimWithRelativeTouch : MonoBehaviour
 		if(Input.GetMouseButtonDown(0)){
 		  // Unlike the touch paths, this flip uses Screen.height instead of 480.
 		  if(weaponSwapButtonRect.Contains(new Vector2(Input.mousePosition.x, Screen.height-Input.mousePosition.y))){
-		    if (WeaponController.activeWeapon != 3 || WeaponController.activeWeapon != 4 || WeaponController.activeWeapon != 5){
+		    if (WeaponController.activeWeapon != 3 && WeaponController.activeWeapon != 4 && WeaponController.activeWeapon != 5){
 		      if (WeaponController.ammoAmount[WeaponController.secondaryWeapon] + WeaponController.ammoClip[WeaponController.secondaryWeapon] > 0)
 		        WeaponController.SwapWeapon();
 		      else
