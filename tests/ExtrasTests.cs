@@ -296,6 +296,34 @@ public class ExtrasTests
 		Assert.Empty(Host.Errors);
 	}
 
+	// Job 18: a stage chosen in the debug menu (Force Stage 4) or by DEBUG_Starter (startStage 1) starts the
+	// story at that stage's first wave with the weapons unlocked up to it; the key is used once.
+	[Theory]
+	[InlineData(3, -1, 4)]
+	[InlineData(0, 1, 2)]
+	public void ChosenStageStartsTheStoryThere(int forceStageClicks, int starterStage, int stage)
+	{
+		Host.Reset();
+		PlayerPrefs.SetInt("Full Version", 1);
+		GameScene.Register(g => { g.GC.debug.on = g.GC.debug.forceStage = starterStage >= 0; g.GC.debug.startStage = starterStage; });
+		if (forceStageClicks == 0)
+			Host.LoadScene("Game");
+		else
+		{
+			DebugScene();
+			for (int i = 0; i < forceStageClicks; i++)
+				ClickGUI(360, 30);
+			ClickGUI(360, 290);
+		}
+		Assert.True(Host.RunUntil(() => GameScene.Current.GC.wave == 1, 30));
+		Assert.Equal(stage, GameScene.Current.GC.stage);
+		Assert.False(PlayerPrefs.HasKey("StartAtStage"));
+		Assert.True(PlayerPrefs.HasKey("Weapon2Unlocked"));
+		Assert.Equal(stage == 4, PlayerPrefs.HasKey("Weapon4Unlocked"));
+		Assert.False(PlayerPrefs.HasKey("Weapon5Unlocked"));
+		Assert.Empty(Host.Errors);
+	}
+
 	// Job 20: the back key (Escape) quits, also after a level load.
 	[Fact]
 	public void BackKeyQuits()

@@ -132,6 +132,14 @@ public class GameController : MonoBehaviour {
 		// and the spawn interval. difficulty indexes difficultyFactors.
 		yield return StartCoroutine(SetDifficulty());	// otherwise 0.0 as difficultfactor
 		
+		// ####GET CHOSEN STAGE #### (level selector, debug menu, DEBUG_Starter)
+		// A story game picked at a stage starts there, once: StartAtStage 0 is stage 1, as StartStage adds
+		// one. A save loaded below wins; the boss jumps in StartStage read the key themselves.
+		if(PlayerPrefs.HasKey("StartAtStage") && !PlayerPrefs.HasKey("BossBattle") && !PlayerPrefs.HasKey("DebugSkipToBoss") && !(debug.on && debug.goDirectlyToBossBattle)) {
+			stage = PlayerPrefs.GetInt("StartAtStage");
+			PlayerPrefs.DeleteKey("StartAtStage");
+		}
+		
 		// ####GET SAVED PROGRESS ####
 		if(PlayerPrefs.HasKey("SaveGameExists") && !debug.on) {
 			yield return LoadSavegame();
