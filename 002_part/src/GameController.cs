@@ -132,6 +132,14 @@ public class GameController : MonoBehaviour {
 		// and the spawn interval. difficulty indexes difficultyFactors.
 		yield return StartCoroutine(SetDifficulty());	// otherwise 0.0 as difficultfactor
 		
+		// ####GET CHOSEN STAGE #### (level selector, debug menu, DEBUG_Starter)
+		// A story game picked at a stage starts there, once: StartAtStage 0 is stage 1, as StartStage adds
+		// one. A save loaded below wins; the boss jumps in StartStage read the key themselves.
+		if(PlayerPrefs.HasKey("StartAtStage") && !PlayerPrefs.HasKey("BossBattle") && !PlayerPrefs.HasKey("DebugSkipToBoss") && !(debug.on && debug.goDirectlyToBossBattle)) {
+			stage = PlayerPrefs.GetInt("StartAtStage");
+			PlayerPrefs.DeleteKey("StartAtStage");
+		}
+		
 		// ####GET SAVED PROGRESS ####
 		if(PlayerPrefs.HasKey("SaveGameExists") && !debug.on) {
 			yield return LoadSavegame();
@@ -185,9 +193,9 @@ public class GameController : MonoBehaviour {
 		// through GameLost.
 		if (survivalMode) {numStages = 9999;}
 		if (PlayerPrefs.HasKey("IntroMovie")) {PlayerPrefs.DeleteKey("IntroMovie");}
-		// The loop only counts how many stages remain. StartStage advances stage itself, which
-		// lets a loaded save resume at a later stage.
-		for(int i = stage;i < numStages;i++) {		// start at a stage other than 0
+		// The loop follows stage, which StartStage advances (or sets, for a boss jump), so a loaded
+		// save or a jump goes on from its stage and the game is won after the last stage.
+		while(stage < numStages) {		// start at a stage other than 0
 			yield return StartCoroutine(StartStage());
 		}
 		StartCoroutine(GameWon());
@@ -806,7 +814,6 @@ public class GameController : MonoBehaviour {
 		PlayerPrefs.SetInt("LoseCutScenes.mp4",1); // needs to be played, if won all movies have now been played
 		pauseMenu.AlwaysOff();
 		introText.DisplayText("GAME COMPLETE");
-		yield return StartCoroutine(UpdateStatistics());
 		
 		PlayerPrefs.SetInt("UnlockSurvivalMode", 1);
 	
