@@ -63,8 +63,8 @@ public class LevelSelectorAndGodModeButtons : MonoBehaviour
                         // the top-left Rects.
                         if (level1.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y)))
                         {
-                            // i/4 gives the difficulty and i%4+1 gives the start stage; for i = 6
-                            // that is difficulty 1, stage 3.
+                            // i/4 gives the difficulty and i%4+1 the StartAtStage key, which the game
+                            // counts from 0 (stages 2-5); for i = 6 that is difficulty 1, stage 4.
                             PlayerPrefs.SetInt("Difficulty", i/4);
                             PlayerPrefs.SetInt("StartAtStage", i%4 + 1);
                             NewLevelScript.StartCoroutine_Auto(NewLevelScript.PlayStory());
@@ -73,7 +73,7 @@ public class LevelSelectorAndGodModeButtons : MonoBehaviour
                 }
                 else if (buttons.inputOK)
                 {
-                    // This button starts at difficulty 2, stage 4, with GodMode on.
+                    // This button starts at difficulty 2, stage 5 (StartAtStage 4), with GodMode on.
                     if (oliver.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y)))
                     {
                         PlayerPrefs.SetInt("Difficulty", 2);

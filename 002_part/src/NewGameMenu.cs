@@ -181,8 +181,8 @@ public class NewGameMenu : MonoBehaviour
 			MC.StartCoroutine_Auto(MC.FadeOutMusic(1f));
 			yield return MenuController.fader.StartCoroutine_Auto(MenuController.fader.FadeOut());
 		}
-		// A boss battle sets StartAtStage, which skips the intro movie; a plain story run has the
-		// key removed in Start, so the movie plays.
+		// A boss battle or a stage picked in the level selector sets StartAtStage, which skips the
+		// intro movie; a plain story run has the key removed in Start, so the movie plays.
 		if (!PlayerPrefs.HasKey("StartAtStage"))
 		{
 			yield return MoviePlayer.StartCoroutine_Auto(MoviePlayer.PlayMovie("cutScene01_FINAL.mp4"));
