@@ -33,12 +33,6 @@ public class GameTests
 		}
 	}
 
-	static void Given(string prefs)
-	{
-		foreach (string kv in prefs.Split(' '))
-			PlayerPrefs.SetInt(kv.Split('=')[0], int.Parse(kv.Split('=')[1]));
-	}
-
 	static List<EnemyController> Enemies()
 	{
 		return Object.FindObjectsOfType(typeof(EnemyController)).Cast<EnemyController>().Where(e => e && !e.dead).ToList();
@@ -277,7 +271,7 @@ public class GameTests
 	public void WinningCountsTheLastWavesShotsOnce()
 	{
 		StoryPrefs(0);
-		Given("SaveGameExists=1 SaveStage=5 SaveWave=4 SaveHealth=100 PrefsAimAbsolute=0 DualTouch=1");
+		MenuTests.Given("SaveGameExists=1 SaveStage=5 SaveWave=4 SaveHealth=100 PrefsAimAbsolute=0 DualTouch=1");
 		GameScene.Register();
 		RegisterBosses();
 		Host.LoadScene("Game");

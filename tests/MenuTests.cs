@@ -68,7 +68,7 @@ public class MenuTests
 	}
 
 	// Prefs before the menu loads: "full" (the test's licence flag), "Key=V".
-	static void Given(string prefs)
+	internal static void Given(string prefs)
 	{
 		foreach (string g in prefs.Split(' ', StringSplitOptions.RemoveEmptyEntries))
 			if (g == "full")
