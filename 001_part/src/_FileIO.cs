@@ -24,6 +24,8 @@ public class _FileIO : MonoBehaviour
 		}
 		if (ZombieCheck ()) {
 			Application.LoadLevelAsync ("MainMenu");
+			// The load is started once; the check stops until the scene switches.
+			enabled = false;
 		}
 	}
 
