@@ -58,10 +58,9 @@ public class Advertisement : MonoBehaviour
 				}
 
 				// choose a random ad from the selected set.
-				int adID = System.Convert.ToInt32(Mathf.Round(UnityEngine.Random.value*3)+1);
-				// adID is 1 to 4 and the file suffix adds one more, so the names requested end in
-				// 2 to 5.
-				url = url + (adID + 1) + ".jpg";
+				int adID = System.Convert.ToInt32(Mathf.Round(UnityEngine.Random.value*(numberOfImages-1))+1);
+				// adID is 1 to numberOfImages, the file suffix of one of the set's images.
+				url = url + adID + ".jpg";
 
 				WWW www = new WWW(url);
 				// If the download fails, the texture already on the GUITexture stays in place.

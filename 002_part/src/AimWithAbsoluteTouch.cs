@@ -18,7 +18,7 @@ public GUITexture crosshair;						// crosshair texture
 public int crosshairWidth = 128;					// crosshair width in pixel
 public int crosshairHeight = 128;					// crosshair height in pixel
 public Vector2[] fingerStartPos = new Vector2[5];	// touch start positions of each finger
-public int[] fingerStartTime = new int[5];			// touch start times of each finger
+public float[] fingerStartTime = new float[5];		// touch start times of each finger
 public Vector2 borderPadding = new Vector2(5,5);	// virtual border padding for accurate shooting when crosshair is out of touch area
 public float multiFactor = 1f;						// to fire with better accuracy from near-border-positions, some exaggeration is added
 public WeaponController WeaponController;			// reference to WeaponController
@@ -62,9 +62,7 @@ public void Update() {
 				// fingerId indexes five-slot arrays, so a sixth simultaneous finger would throw
 				// IndexOutOfRangeException.
 				fingerStartPos[touch.fingerId] = touch.position;	// store touch start position
-				// Truncated to whole seconds, so the 0.7 s tap test can pass for holds up to about
-				// 1.7 s.
-				fingerStartTime[touch.fingerId] = (int)Time.time;	// store touch start time
+				fingerStartTime[touch.fingerId] = Time.time;	// store touch start time
 			}
 			else if(touch.phase == TouchPhase.Ended) {				// if user ends touch
 				// A tap is a touch that ends within 15 pixels of its start (225 = 15 squared).

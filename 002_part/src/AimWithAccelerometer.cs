@@ -32,9 +32,10 @@ public void ChangeCrosshairTexture(Texture2D newtex) {
 // main function: calculate positions from accelerometer values
 public void Update() {
 	// Tilt is read from acceleration.y for horizontal and acceleration.x for vertical, which
-	// matches a landscape hold; at factor 4, a reading of 0.25 moves the inset 240 pixels.
-	crosshair.pixelInset = new Rect(-Input.acceleration.y*xfactor*240, crosshair.pixelInset.y, crosshair.pixelInset.width, crosshair.pixelInset.height);
-	crosshair.pixelInset = new Rect(crosshair.pixelInset.x, Input.acceleration.x*yfactor*160, crosshair.pixelInset.width, crosshair.pixelInset.height);
+	// matches a landscape hold; at factor 4, a reading of 0.25 moves the crosshair 240 pixels. The
+	// inset is offset by half the crosshair, so a level phone centres it.
+	crosshair.pixelInset = new Rect(-Input.acceleration.y*xfactor*240-crosshairWidth*.5f, crosshair.pixelInset.y, crosshair.pixelInset.width, crosshair.pixelInset.height);
+	crosshair.pixelInset = new Rect(crosshair.pixelInset.x, Input.acceleration.x*yfactor*160-crosshairHeight*.5f, crosshair.pixelInset.width, crosshair.pixelInset.height);
 }
  
 public void Main () {}

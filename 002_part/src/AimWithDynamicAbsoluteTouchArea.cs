@@ -20,7 +20,7 @@ public GUITexture absoluteTouchArea;				// blue square (absolute mode) to show b
 public int crosshairWidth = 128;					// crosshair width in pixel
 public int crosshairHeight = 128;					// crosshair height in pixel
 public Vector2[] fingerStartPos = new Vector2[5];	// touch start positions of each finger
-public int[] fingerStartTime = new int[5];			// touch start times of each finger
+public float[] fingerStartTime = new float[5];		// touch start times of each finger
 public int[] fingerTapCount = new int[5];			// tap counter for shooting via double tap
 public int crosshairFinger;							// touch finger ID that controls the crosshair
 public Vector2 borderPadding = new Vector2(5,5);	// virtual border padding for accurate shooting when crosshair is out of touch area
@@ -91,7 +91,7 @@ public void Update() {
 				if(Input.touches[i].phase == TouchPhase.Began) {
 					// fingerId indexes five-slot arrays; a sixth finger would throw.
 					fingerStartPos[Input.touches[i].fingerId] = Input.touches[i].position;
-					fingerStartTime[Input.touches[i].fingerId] = (int)Time.time;
+					fingerStartTime[Input.touches[i].fingerId] = Time.time;
 				}
 			
 				// calculate offset between finger start position and current position and see
@@ -192,7 +192,7 @@ public void Update() {
 				// record finger start positions (i.e. where finger did begin the touch)
 				if(Input.touches[i].phase == TouchPhase.Began) {
 					fingerStartPos[Input.touches[i].fingerId] = Input.touches[i].position;
-					fingerStartTime[Input.touches[i].fingerId] = (int)Time.time;
+					fingerStartTime[Input.touches[i].fingerId] = Time.time;
 				}
 			
 				// calculate offset between finger start position and current position and see

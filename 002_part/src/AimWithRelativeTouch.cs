@@ -184,10 +184,11 @@ public class AimWithRelativeTouch : MonoBehaviour
 			  }
 					
 			  foreach (Touch t in Input.touches){
+				// Every finger on the screen is active; only a lone finger aims.
+				fingerActive[t.fingerId] = true;
+				fingerPos[t.fingerId] = t.position;
 				//==> Get the number of fingers on the screen on the current frame
 				if (Input.touchCount < 2){
-				  fingerActive[t.fingerId] = true;
-				  fingerPos[t.fingerId] = t.position;
 						
 				//==> Let the finger aim if it is the crosshair finger				
 				  if (fingerActive[0])
@@ -413,10 +414,10 @@ public class AimWithRelativeTouch : MonoBehaviour
 		
 		//==> Prevent moving beyond screen border
 		if (inset.x > 800 - borderPadding.x - crosshairWidth*0.5f){
-		  inset.x = 800 + borderPadding.x - crosshairWidth*0.5f;
+		  inset.x = 800 - borderPadding.x - crosshairWidth*0.5f;
 		}
 		if (inset.x < 0 + borderPadding.x - crosshairWidth*0.5f){
-		  inset.x = 0 - borderPadding.x - crosshairWidth*0.5f;
+		  inset.x = 0 + borderPadding.x - crosshairWidth*0.5f;
 		}
 		// Vertical clamp keeps the crosshair's centre between borderPadding.y and 480 -
 		// borderPadding.y. With a 128 px texture and a padding of 5, inset.y stays in -59 to 411.
@@ -463,10 +464,10 @@ public class AimWithRelativeTouch : MonoBehaviour
     	  //==> Clamps the crosshair so that it won't move beyond
     	  //==> the borders of the devices' screen
 		  if (inset.x > 800 - borderPadding.x - crosshairWidth*0.5f){
-		    inset.x = 800 + borderPadding.x - crosshairWidth*0.5f;
+		    inset.x = 800 - borderPadding.x - crosshairWidth*0.5f;
 		  }
 		  else if (inset.x < 0 + borderPadding.x - crosshairWidth*0.5f){
-		    inset.x = 0 - borderPadding.x - crosshairWidth*0.5f;
+		    inset.x = 0 + borderPadding.x - crosshairWidth*0.5f;
 		  }
 		
 		  if (inset.y > 480 - borderPadding.y - crosshairHeight*0.5f){

@@ -101,14 +101,6 @@ public void Update() {
 				fingerActive[i] = false;
 			}
 			
-			// if crosshair finger is gone, track new one
-			if(!fingerActive[crosshairFinger]) {
-				// Right after the reset every flag is false, so this search never finds a finger.
-				for(var k=fingerActive.Length-1; k>=0; --k)
-					if(fingerActive[k])
-						crosshairFinger = k;
-			}
-			
 			// 2. evaluate current touches;
 			// initialize fingers that are new this frame
 			foreach(Touch t in Input.touches) {
@@ -164,8 +156,16 @@ public void Update() {
 					// compute aim position, i.e. consider crosshair dimensions
 					// store w/h crosshair center-crosshair border as distance
 					// to use that for shooting offset
-					posFromCenter.x = posFromCenter.y = crosshairWidth*.5f + crosshair.pixelInset.x;
+					posFromCenter = new Vector2(crosshairWidth*.5f + crosshair.pixelInset.x,
+												crosshairHeight*.5f + crosshair.pixelInset.y);
 				}
+			}
+			
+			// if crosshair finger is gone, track new one
+			if(!fingerActive[crosshairFinger]) {
+				for(var k=fingerActive.Length-1; k>=0; --k)
+					if(fingerActive[k])
+						crosshairFinger = k;
 			}
 			
 			// shoot when finger lifted up
@@ -223,7 +223,8 @@ public void Update() {
 						crosshair.pixelInset = new Rect(crosshair.pixelInset.x, posY, crosshair.pixelInset.width, crosshair.pixelInset.height);
 						
 						// compute relation of crosshair position to screen center and store in posFromCenter
-						posFromCenter.y = crosshairWidth*.5f + crosshair.pixelInset.x;
+						posFromCenter = new Vector2(crosshairWidth*.5f + crosshair.pixelInset.x,
+													crosshairHeight*.5f + crosshair.pixelInset.y);
 					}
 					// touches in the screen border zones pan the camera
 					else {

@@ -29,8 +29,8 @@ public class AvatarController : UnityEngine.MonoBehaviour
         turnCamera = true;
         cameraAngleOffset = new float[5];
         health = 100;
-        healthLevels = new int[3];
-        sandbagLevels = new UnityEngine.GameObject[3];
+        healthLevels = new int[4];
+        sandbagLevels = new UnityEngine.GameObject[4];
         activeSandbagLevel = 2;
         weapons = new UnityEngine.GameObject[5];
         weaponStartPos = new UnityEngine.Vector3[5];

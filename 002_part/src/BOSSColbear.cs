@@ -104,7 +104,7 @@ public class BOSSColbear : BOSS
 
 		// Vertical look is locked and the camera pitch is fixed for this arena.
 		avatar.SetVerticalCameraMovement(false);
-		avatar.cameraPivot.rotation = Quaternion.Euler(6.6f, avatar.cameraPivot.rotation.y, avatar.cameraPivot.rotation.z);
+		avatar.cameraPivot.rotation = Quaternion.Euler(6.6f, avatar.cameraPivot.eulerAngles.y, avatar.cameraPivot.eulerAngles.z);
 		
 		print("Boss Battle Over!");
 	}

@@ -19,7 +19,7 @@ public class BOSSMarecraft : BOSS
 	public override void Start()
 	{
 		avatar.SetVerticalCameraMovement(false);
-		avatar.cameraPivot.rotation = Quaternion.Euler(7.5f, avatar.cameraPivot.rotation.y, avatar.cameraPivot.rotation.z);
+		avatar.cameraPivot.rotation = Quaternion.Euler(7.5f, avatar.cameraPivot.eulerAngles.y, avatar.cameraPivot.eulerAngles.z);
 		
 		print("Boss Battle Over!");
 	}

@@ -39,7 +39,7 @@ public class ButtonProcessor : MonoBehaviour
 			Touch touch = Input.GetTouch(0);
 			// check for each button
 			for (int i=0; i<buttonArray.Length; i++)
-				 if (!buttonArray[i].isGrey)
+				 if (!buttonArray[i].isGrey && !buttonArray[i].hidden)
 				if (buttonArray[i].activeAreaRect.Contains(touch.position))
 			{
 				if (touch.phase == TouchPhase.Began) // touch started inside button
@@ -55,10 +55,12 @@ public class ButtonProcessor : MonoBehaviour
 					if (Time.realtimeSinceStartup - touchStartTime > 1.2f && touchStartTime > 0)
 					{
 						buttonArray[i].StartCoroutine(buttonArray[i].Press(true));
-						touchStartTime = -1;
 					}
 					else
 						buttonArray[i].Press();
+					// Any release ends the press, so a later touch that slides onto a button
+					// starts with no press begun.
+					touchStartTime = -1;
 					StartCoroutine(Delay());
 				}
 				else if (touch.phase == TouchPhase.Stationary && Time.realtimeSinceStartup - touchStartTime > 2.2f &&touchStartTime > 0 )

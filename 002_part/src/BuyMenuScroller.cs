@@ -214,8 +214,8 @@ public class BuyMenuScroller : MonoBehaviour {
 									FindItem(1);//go upwards
 								else
 									FindItem(-1);//go downwards
-								// Skips the reset below, so the finger keeps its start position
-								// after an arrow tap.
+								// An arrow tap ends the touch like any other.
+								fingerStartPos[touch.fingerId] = new Vector2(-1,-1);
 								continue;
 							}
 						} else

@@ -282,8 +282,8 @@ public class CreditsScroller : MonoBehaviour {
 		
 		
 		
-		//test by mouse and button input
-		if(closeButtonRect.Contains(Input.mousePosition)) {
+		//test by mouse and button input (not once input is off, as during the return)
+		if(on && closeButtonRect.Contains(Input.mousePosition)) {
 			if(Input.GetMouseButtonDown(0)) {
 				StartCoroutine( BackToMainMenu() );
 			}

@@ -30,9 +30,8 @@ public class DamageTaker : MonoBehaviour {
       }
     }
     // Non-giant enemies freeze for one second. The saved speed is restored only if the enemy is
-    // still alive.
-    if (!myParent.giant) {
-      // Overlapping hits can capture a speed that is already 0, and that 0 is what gets restored.
+    // still alive. A hit while already frozen leaves the restore to the hit that froze it.
+    if (!myParent.giant && myParent.speed != 0) {
       float tempSpeed = myParent.speed;
       myParent.speed = 0;
       yield return new WaitForSeconds(1f);
@@ -60,6 +59,8 @@ public class DamageTaker : MonoBehaviour {
       myParent.GC.numHits++;
       hitByCrossbow = true;
     }
+    // A hit while already frozen leaves the restore to the hit that froze it.
+    if (myParent.speed == 0) yield break;
     float tempSpeed = myParent.speed;
     myParent.speed = 0;
     yield return new WaitForSeconds(1f);

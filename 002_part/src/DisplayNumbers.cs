@@ -41,6 +41,10 @@ public class DisplayNumbers : MonoBehaviour
             {
                 on = true;
             }
+            else
+            {
+                currentVal = targetVal;
+            }
 
             UpdateDisplay();
         }

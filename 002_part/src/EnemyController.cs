@@ -127,6 +127,7 @@ public class EnemyController : MonoBehaviour
             Vector3 span = lineEnd - lineStart;
             
             bool found = false;
+            int misses = 0;
             RaycastHit hit;
             
             // Spread decays by 20% per waypoint but never drops below 1, so an earlier widening
@@ -138,8 +139,8 @@ public class EnemyController : MonoBehaviour
             // finds ground within 200 units above or below the point, and only on layer 9.
             int layerMask = 1 << 9;
             
-            // This keeps raycasting until a hit carries the "Level" tag. A miss does not widen the
-            // spread, so a line with no layer-9 collider under it never ends.
+            // This keeps raycasting until a hit carries the "Level" tag. Once a hundred rays have
+            // found no layer-9 collider (a gap under the line), the point on the line is taken.
             while (!found)
                 {
                 // After a widened pick, the next waypoint takes a fraction from 0.7 to 1, which
@@ -172,6 +173,11 @@ public class EnemyController : MonoBehaviour
                         {
                         spread += 0.5f;
                         }
+                    }
+                else if (++misses >= 100)
+                    {
+                    dynWaypoints[z - 1] = point;
+                    found = true;
                     }
                 }
             }
@@ -519,6 +525,10 @@ public class EnemyController : MonoBehaviour
             {
             giantAngry = true;
             
+            // The sideways walk's waypoint check ends, and the walk to the player starts at its
+            // first waypoint.
+            StopAllCoroutines();
+            currentTargetWaypoint = -1;
             StartCoroutine(StartUp());
             
             GC.numEnemies++;
@@ -670,6 +680,9 @@ public class EnemyController : MonoBehaviour
           if (giant)
               {
               id = 10;
+              // A giant is counted among the enemies once angered; one that dies before that
+              // (burnt or popped) is counted here, as its kill takes one off the count.
+              if (!giantAngry) GC.numEnemies++;
               }
           
           GC.KillEnemy(id);

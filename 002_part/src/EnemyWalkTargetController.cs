@@ -52,13 +52,14 @@ public class EnemyWalkTargetController : MonoBehaviour {
 		Vector3 range = (transform.position - i*factor*wayDir + rCross.normalized*randomFactor)-(transform.position - i*factor*wayDir - rCross.normalized*randomFactor);
 		bool onLevel = false;
 		float samplePoint = 1.0f;
+		int misses = 0;
 		
 		RaycastHit Hit = new RaycastHit();
 		// Raycast hits only layer 9.
 		int layerMask = 1 << 9;
 		
-		// Retries until a hit tagged Level is found; if none exists at this spot this loop never
-		// exits.
+		// Retries until a hit tagged Level is found; once a hundred rays have hit nothing (a
+		// gap), the sample itself is taken.
 		while(!onLevel) {
 			
 			// samplePoint grows by 0.1 per hit, so later samples can overshoot past the far end of
@@ -78,6 +79,10 @@ public class EnemyWalkTargetController : MonoBehaviour {
 				
 				samplePoint += 0.1f;		
 				
+			}
+			else if(++misses >= 100) {
+				dynWaypoints[i-1] = samplePos + Vector3.forward*15;
+				onLevel = true;
 			}
 		}
 		

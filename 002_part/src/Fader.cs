@@ -115,6 +115,10 @@ public class Fader : MonoBehaviour {
 		guiTexture.color = tmp__1;
 		if(loadingText) {
 			loadingText.enabled = true;
+			// The caption shows fully, as at the end of a fade-out.
+			Color tmp__3 = loadingText.material.color;
+			tmp__3.a = 1;
+			loadingText.material.color = tmp__3;
 		}
 		@out = true;
 	}

@@ -522,10 +522,10 @@ public class MainMenuGUI : MonoBehaviour
 
   public void No()
   {
-    // Deactivating first means Disable's broadcast may not reach the prompt's children, which are
-    // now inactive.
-    screens[3].SetActiveRecursively(false);
+    // As in Yes, the prompt is deactivated after Disable so its children still receive
+    // "deactivate".
     Disable(screens[3]);
+    screens[3].SetActiveRecursively(false);
     Enable(screens[0]);
     Enable(screens[6]);
   }

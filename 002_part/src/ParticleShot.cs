@@ -26,8 +26,9 @@ public class ParticleShot : MonoBehaviour
 		yield return new WaitForSeconds(duration);
 		particleEmitter.emit = false;
 		yield return new WaitForSeconds(destructionDelay);
-		// The whole GameObject is removed even when destroyWhenDone is false.
-		Destroy(gameObject);
+		if (destroyWhenDone) {
+			Destroy(gameObject);
+		}
 	}
 
 	public virtual void ColorParticles(Color col) {

@@ -13,6 +13,7 @@ public class PauseMenu : MonoBehaviour
 	public string mainMenuPrefabPath;
 	public GameObject mM;
 	public bool deactivated;
+	public bool alwaysOff;
 	public bool on;
 	public GameObject menuGroup;
 	public GameObject backDrop;
@@ -47,6 +48,7 @@ public class PauseMenu : MonoBehaviour
 
 	public virtual void AlwaysOff() {
 		deactivated = true;
+		alwaysOff = true;
 		if (on) {
 			StartCoroutine_Auto(Deactivate());
 			GC.Unpause();
@@ -55,6 +57,7 @@ public class PauseMenu : MonoBehaviour
 
 	public virtual void DeactivateAlwaysOff() {
 		deactivated = false;
+		alwaysOff = false;
 	}
 
 	public virtual void Activate() {
@@ -80,10 +83,11 @@ public class PauseMenu : MonoBehaviour
 		backDrop.active = false;
 		GC.StartCoroutine_Auto(GC.Unpause(((float) 0.5F)));
 		GC.CameraController.ToggleMenuMode(false);
-		// Locks out reopening for 3 seconds after closing.
+		// Locks out reopening for 3 seconds after closing, or until DeactivateAlwaysOff after
+		// AlwaysOff.
 		deactivated = true;
 		yield return new WaitForSeconds(((float) 3.0F));
-		deactivated = false;
+		deactivated = alwaysOff;
 	}
 
 	public virtual void Mouse() {

@@ -183,6 +183,8 @@ public class Slider : MonoBehaviour
 					img.pixelInset = inset;
 				}
 			}
+			// The touch rect follows the knob wherever it snapped.
+			activeAreaRect.x = img.pixelInset.x;
 			if (((bool)imgUp)) {
 				img.texture = imgUp;
 			}

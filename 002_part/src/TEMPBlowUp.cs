@@ -45,8 +45,8 @@ using UnityEngine;
 		while (Time.time - effectStart < duration)
 		{
 			transform.localScale += Vector3.one * growSpeed * Time.deltaTime;
-			// The faded color is never written back to the material, so nothing visibly fades.
 			color -= new Color(Time.deltaTime * fadeSpeed, Time.deltaTime * fadeSpeed, Time.deltaTime * fadeSpeed);
+			renderer.material.color = color;
 			for (int i = 0; i < vertices.Length; i++)
 			{
 				// finalNormals must be at least as long as vertices.

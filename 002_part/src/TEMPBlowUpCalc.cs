@@ -36,7 +36,7 @@ using System;
 				}
 				if (i != j)
 				{
-					if (vertices[i] == vertices[j] && !vertices[i].Equals(0)) 
+					if (vertices[i] == vertices[j] && vertices[i] != Vector3.zero) 
 					{
 						groups[j] = groups[i];
 					}

@@ -27,7 +27,7 @@ using UnityEngine;
 				}
 				if (i != j)
 				{
-					if (vertices[i] == vertices[j] && !vertices[i].Equals(0)) 
+					if (vertices[i] == vertices[j] && vertices[i] != Vector3.zero) 
 					{
 						groups[j] = groups[i];
 					}

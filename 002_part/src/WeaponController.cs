@@ -485,8 +485,9 @@ public class WeaponController : MonoBehaviour
         }
         // Sound names come in pairs per weapon id: index (id-1)*2 holds the fire sound and the
         // next one the reload sound. They fill AudioController slots 4 and 5, which Shoot and
-        // Reload play for every weapon but 0.
-        if (secondaryWeaponSoundNames[(id - 1) * 2] != String.Empty)
+        // Reload play for every weapon but 0. With no secondary weapon (id 0 or less) both are
+        // empty.
+        if (id > 0 && secondaryWeaponSoundNames[(id - 1) * 2] != String.Empty)
         {
             AudioController.sound[4] = (AudioClip)Resources.Load(secondaryWeaponSoundNames[(id - 1) * 2], typeof(AudioClip));
         }
@@ -494,7 +495,7 @@ public class WeaponController : MonoBehaviour
         {
             AudioController.sound[4] = null;
         }
-        if (!String.IsNullOrEmpty(secondaryWeaponSoundNames[(id - 1) * 2 + 1]))
+        if (id > 0 && !String.IsNullOrEmpty(secondaryWeaponSoundNames[(id - 1) * 2 + 1]))
         {
             AudioController.sound[5] = (AudioClip)Resources.Load(secondaryWeaponSoundNames[(id - 1) * 2 + 1], typeof(AudioClip));  
         }

@@ -32,7 +32,7 @@ public class WeaponFFlamethrower : WeaponF
 		while(GC.gameStarted == false)
 			yield return null;
 		
-		if(GC.particlesOn)
+		if(!GC.particlesOn)
 		{
 			fireParticles.minEmission = firePartIfOff;
 			fireParticles.maxEmission = firePartIfOff;

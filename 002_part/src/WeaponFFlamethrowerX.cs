@@ -28,7 +28,7 @@ public class WeaponFFlamethrowerX : WeaponF
 		while(GC.gameStarted == false)
 			yield return null;
 		
-		if(GC.particlesOn)
+		if(!GC.particlesOn)
 		{
 			fireParticles.minEmission = firePartIfOff;
 			fireParticles.maxEmission = firePartIfOff;

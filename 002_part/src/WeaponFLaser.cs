@@ -18,6 +18,7 @@ public class WeaponFLaser : WeaponF
 	
 	public bool laserOn;
 	public bool laserVisible;
+	public int laserPushes;															// counts PlayLaser starts, so a squeeze outlived by a new push ends quietly
 
 	
 	
@@ -82,6 +83,7 @@ public class WeaponFLaser : WeaponF
 		print("PlayLaser");
 		
 		laserOn = true;
+		int push = ++laserPushes;
 		
 		if(animSqueeze != "")
 			weaponGO.animation.Play(animSqueeze);
@@ -96,12 +98,13 @@ public class WeaponFLaser : WeaponF
 		AC.PlayBackgroundSound("Weapon/laser_squeeze");
 		
 		// Hold starts halfway through the squeeze clip's unscaled length; for example, a 2 s clip
-		// gives a 1 s wait.
-		yield return new WaitForSeconds(weaponGO.animation[animSqueeze].length/2);
+		// gives a 1 s wait. Without a squeeze clip it starts at once.
+		if(animSqueeze != "")
+			yield return new WaitForSeconds(weaponGO.animation[animSqueeze].length/2);
 		
 		// A release during the squeeze clears laserOn, so the hold loop and its looping sound
-		// never start.
-		if(laserOn)		// if laser is still on 
+		// never start; after a new push, that push's own squeeze starts them.
+		if(laserOn && push == laserPushes)		// if laser is still on 
 		{
 			if(animHold != "")
 				weaponGO.animation.Play(animHold);

@@ -11,6 +11,7 @@ public class jz : MonoBehaviour
 {
 	public GameController GC;
 	public bool deactivated;
+	public bool alwaysOff;
 	public bool on;
 	public GameObject menuGroup;
 	public bool markersOn;
@@ -94,6 +95,7 @@ public class jz : MonoBehaviour
 	/// </summary>
 	public virtual void AlwaysOff() {
 		deactivated = true;
+		alwaysOff = true;
 		if (on) {
 			StartCoroutine_Auto(Deactivate());
 			GC.Unpause();
@@ -102,6 +104,7 @@ public class jz : MonoBehaviour
 
 	public virtual void DeactivateAlwaysOff() {
 		deactivated = false;
+		alwaysOff = false;
 	}
 
 	public virtual void Activate() {
@@ -119,10 +122,11 @@ public class jz : MonoBehaviour
 		on = false;
 		menuGroup.SetActiveRecursively(false);
 		GC.StartCoroutine_Auto(GC.Unpause(((float) 0.5F)));
-		// A 3 second lockout after closing keeps an upright device from reopening it at once.
+		// A 3 second lockout after closing keeps an upright device from reopening it at once;
+		// after AlwaysOff the lock stays until DeactivateAlwaysOff.
 		deactivated = true;
 		yield return new WaitForSeconds(((float) 3.0F));
-		deactivated = false;
+		deactivated = alwaysOff;
 	}
 
 	public virtual void Main() {
