@@ -337,4 +337,95 @@ public class WeaponTests
 		Assert.False(blowUp);
 		Assert.Empty(Host.Errors);
 	}
+
+	// Rule: a second hit while an enemy is held by the first leaves it walking once the first hold is over.
+	[Fact]
+	public void EnemyHitTwiceWithinASecondWalksOn()
+	{
+		GameScene.Objects s = StartGame(null);
+		EnemyController e = Target(s);
+		e.health = 300;
+		AimAt(s, e.collisionItems[0].transform.position, true);
+		Release();
+		Host.Run(0.3f);
+		AimAt(s, e.collisionItems[0].transform.position, true);
+		Release();
+		Assert.Equal(200, e.health);
+		Host.Run(1.5f);
+		Assert.True(e.speed > 0);
+	}
+
+	// Rule (dual touch): a second finger put down while the first holds the swap button is no tap of the first.
+	[Fact]
+	public void DualTouchSecondFingerIsNoTapOfTheFirst()
+	{
+		GameScene.Objects s = StartGame(sc => PlayerPrefs.SetInt("DualTouch", 1));
+		Hold(T(0, SwapButton, TouchPhase.Stationary, Vector2.zero), 0.1f);
+		for (int i = 0; i < 5; i++)
+		{
+			Host.SetTouches(T(0, SwapButton, TouchPhase.Stationary, Vector2.zero), T(1, new Vector2(400, 200), TouchPhase.Stationary, Vector2.zero));
+			Host.Step();
+		}
+		Assert.Equal(0, s.WC.activeWeapon);
+	}
+
+	static GUITexture Crosshair(Rect inset)
+	{
+		GUITexture c = (GUITexture)new GameObject("Crosshair").AddComponent(typeof(GUITexture));
+		c.pixelInset = inset;
+		return c;
+	}
+
+	// Rule: the aim schemes of other scenes (insets counted from the screen's centre). A quick tap that starts
+	// late in a second fires (absolute and dynamic touch areas); the semi-absolute crosshair passes to the finger
+	// left on the screen; a level phone centres the accelerometer's crosshair.
+	[Fact]
+	public void OtherAimSchemesFireOnQuickTapsPassTheCrosshairAndCentreIt()
+	{
+		GameScene.Objects s = StartGame(null);
+		GameObject go = new GameObject("Aim");
+		AimWithAbsoluteTouch absolute = (AimWithAbsoluteTouch)go.AddComponent(typeof(AimWithAbsoluteTouch));
+		absolute.crosshair = Crosshair(new Rect(-64, -64, 128, 128));
+		absolute.WeaponController = s.WC;
+		GameObject go2 = new GameObject("AimDynamic");
+		AimWithDynamicAbsoluteTouchArea dynamicArea = (AimWithDynamicAbsoluteTouchArea)go2.AddComponent(typeof(AimWithDynamicAbsoluteTouchArea));
+		dynamicArea.crosshair = Crosshair(new Rect(-64, -64, 128, 128));
+		dynamicArea.absoluteTouchArea = Crosshair(new Rect(295, 5, 180, 120));
+		dynamicArea.WeaponController = s.WC;
+		foreach (GameObject aim in new[] { go, go2 })
+		{
+			go.active = go2.active = false;
+			aim.active = true;
+			Assert.True(Host.RunUntil(() => Time.time % 1 > 0.8f && Time.time - s.WC.lastShotTime > 0.5f, 2));
+			int shots = s.GC.numShotsFired;
+			Host.SetTouches(T(0, new Vector2(380, 60), TouchPhase.Began, Vector2.zero));
+			Host.Step();
+			Host.SetTouches(T(0, new Vector2(380, 60), TouchPhase.Ended, Vector2.zero));
+			Host.Step();
+			Release();
+			Assert.Equal(shots + 1, s.GC.numShotsFired);
+		}
+		go.active = go2.active = false;
+
+		AimWithSemiAbsoluteTouchArea semi = (AimWithSemiAbsoluteTouchArea)new GameObject("AimSemi").AddComponent(typeof(AimWithSemiAbsoluteTouchArea));
+		semi.crosshair = Crosshair(new Rect(-64, -64, 128, 128));
+		semi.WeaponController = s.WC;
+		Host.SetTouches(T(0, new Vector2(200, 200), TouchPhase.Began, Vector2.zero));
+		Host.Step();
+		Host.SetTouches(T(0, new Vector2(200, 200), TouchPhase.Stationary, Vector2.zero), T(1, new Vector2(600, 200), TouchPhase.Began, Vector2.zero));
+		Host.Step();
+		Host.SetTouches(T(1, new Vector2(610, 200), TouchPhase.Moved, new Vector2(10, 0)));
+		Host.Step();
+		Host.SetTouches(T(1, new Vector2(620, 200), TouchPhase.Moved, new Vector2(10, 0)));
+		Host.Step();
+		Assert.Equal(-54f, semi.crosshair.pixelInset.x);
+
+		AimWithAccelerometer tilt = (AimWithAccelerometer)new GameObject("AimTilt").AddComponent(typeof(AimWithAccelerometer));
+		tilt.crosshair = Crosshair(new Rect(30, 30, 128, 128));
+		Host.Acceleration = Vector3.zero;
+		Host.Step();
+		Host.Step();
+		Assert.Equal(new[] { -64f, -64f }, new[] { tilt.crosshair.pixelInset.x, tilt.crosshair.pixelInset.y });
+		Assert.Empty(Host.Errors);
+	}
 }
