@@ -51,4 +51,31 @@ public class AuditTests
 		Assert.Equal(1.5f, s.Weapons[9].weaponGO.animation["ShotgunReload"].speed);
 		Assert.Equal(1.5f, s.Weapons[9].avatar.animation["OliverShotgunReload"].speed);
 	}
+
+	// Job 8: a counter without easing shows a new number at once.
+	[Fact]
+	public void CounterWithoutEasingShowsTheNewNumberAtOnce()
+	{
+		Host.Reset();
+		GameObject go = new GameObject("Display");
+		go.AddComponent(typeof(GUIText));
+		DisplayNumbers d = (DisplayNumbers)go.AddComponent(typeof(DisplayNumbers));
+		d.smoothTransition = false;
+		Host.Step();
+		d.UpdateDisplay(42);
+		Assert.Equal("42", d.guiText.text);
+	}
+
+	// Job 11: a particle shot set to stay (destroyWhenDone off) stops emitting and stays.
+	[Fact]
+	public void ParticleShotSetToStayStays()
+	{
+		Host.Reset();
+		GameObject go = new GameObject("Shot");
+		go.AddComponent(typeof(ParticleEmitter));
+		((ParticleShot)go.AddComponent(typeof(ParticleShot))).destroyWhenDone = false;
+		Host.Run(3);
+		Assert.True(go);
+		Assert.False(go.particleEmitter.emit);
+	}
 }

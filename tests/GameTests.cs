@@ -315,4 +315,45 @@ public class GameTests
 		Assert.Equal(4, Menu().phaseSelection[0]);
 		Assert.Empty(Host.Errors);
 	}
+
+	// Rule (job 6): an enemy whose path crosses a gap in the ground (a trench under a waypoint's line) still gets
+	// its waypoints and walks up to the player.
+	[Fact]
+	public void EnemyWalksAcrossAGapInTheGround()
+	{
+		StoryPrefs(1);
+		GameScene.Register();
+		GameObject land = Host.Prefab("LandscapeStage1");
+		foreach (float z in new[] { -176f, 28f })	// ground before and after a trench from z -52 to -44
+		{
+			GameObject ground = GameScene.Child(land, "Ground", new Vector3(0, -0.5f, z));
+			ground.tag = "Level";
+			ground.layer = GameScene.LevelLayer;
+			ground.transform.localScale = new Vector3(400, 1, z < 0 ? 248 : 144);
+			ground.AddComponent(typeof(BoxCollider));
+		}
+		Host.RegisterResource("Landscapes/LandscapeStage1", land);
+		Host.LoadScene("Game");
+		Assert.True(Host.RunUntil(() => Enemies().Count == 1 && Enemies()[0].arrived, 30));
+		Assert.Empty(Host.Errors);
+	}
+
+	// Rule (job 6): a sideways giant hit for the first time turns to the player from its first waypoint, however
+	// far along its sideways path it is.
+	[Fact]
+	public void GiantHitLateOnItsSidewaysPathTurnsToThePlayer()
+	{
+		StoryPrefs(1);	// a bear keeps the wave (and the giant) going
+		GameScene.Register();
+		Host.LoadScene("Game");
+		Host.Step();
+		GameScene.Current.GC.SpawnGiantEnemy(true);
+		EnemyController giant = Enemies().Single(e => e.name == "Giant(Clone)");
+		Assert.True(Host.RunUntil(() => giant.currentTargetWaypoint == 4, 20));
+		giant.collisionItems[0].SendMessage("Hit", Vector3.zero);	// the message of a rifle shot's hit
+		Host.Run(0.5f);
+		Assert.True(giant && !giant.arrived);
+		Assert.Equal(0, giant.currentTargetWaypoint);
+		Assert.Empty(Host.Errors);
+	}
 }
