@@ -362,6 +362,19 @@ public class ExtrasTests
 		Assert.Empty(Host.Errors);
 	}
 
+	// Job 18: DEBUG_Starter set to no secondary weapon (0) starts the game without one.
+	[Fact]
+	public void DebugStarterWithNoSecondaryWeaponStartsTheGame()
+	{
+		Host.Reset();
+		PlayerPrefs.SetInt("Full Version", 1);
+		GameScene.Register(g => { g.GC.debug.on = g.GC.debug.forceSecondaryWeapon = true; g.GC.debug.secondaryWeapon = 0; });
+		Host.LoadScene("Game");
+		Assert.True(Host.RunUntil(() => GameScene.Current.GC.wave == 1, 30));
+		Assert.Equal(0, GameScene.Current.WC.secondaryWeapon);
+		Assert.Empty(Host.Errors);
+	}
+
 	// Job 20: the back key (Escape) quits, also after a level load.
 	[Fact]
 	public void BackKeyQuits()

@@ -39,7 +39,7 @@ public class GameTests
 	}
 
 	// Holds a finger where the crosshair (128 px, 50 px above the finger) puts the shot on the enemy's body.
-	static bool ShootDown(EnemyController e)
+	internal static bool ShootDown(EnemyController e)
 	{
 		return Host.RunUntil(() =>
 		{

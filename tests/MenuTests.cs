@@ -371,9 +371,10 @@ public class MenuTests
 
 	// ---- the pause menu in the Game scene (tests/GameScene.cs), its menu prefab built by BuildMenu
 
-	static GameScene.Objects StartPausedGame(bool fullVersion, Action beforePause = null)
+	static GameScene.Objects StartPausedGame(bool fullVersion, Action beforePause = null, string given = "")
 	{
 		Host.Reset();
+		Given(given);
 		if (fullVersion)
 			PlayerPrefs.SetInt("Full Version", 1);
 		PlayerPrefs.SetInt("Difficulty", 1);
@@ -643,5 +644,35 @@ public class MenuTests
 		Assert.True(Host.RunUntil(() => Host.LevelsLoaded.Contains("Game"), 10));
 		Host.Step();
 		Assert.Equal(1f, Time.timeScale);
+	}
+
+	// A touch that slides onto a button from outside, after an earlier tap, is no long press that turns input off.
+	[Fact]
+	public void Faults_TouchSlidingOntoAButtonAfterATapIsNoLongPress()
+	{
+		StartMainMenu("full");
+		Taps("OpenFeint", At);	// a short tap: the leaderboard opens, the screen stays
+		Vector2 on = At("OpenFeint");
+		Host.SetTouches(new Touch(0, new Vector2(on.x + 200, on.y), TouchPhase.Began, Vector2.zero, 1));
+		Host.Step();
+		for (float end = Time.time + 2.5f; Time.time < end; Host.Step())
+			Host.SetTouches(new Touch(0, on, TouchPhase.Stationary, Vector2.zero, 1));
+		Assert.True(M.Main.buttons.inputOK);
+	}
+
+	// The wave ends (AlwaysOff) less than 3 s after the pause menu closed: it stays locked through the buy menu.
+	[Fact]
+	public void Faults_PauseMenuClosedJustBeforeTheWaveEndsStaysLocked()
+	{
+		GameScene.Objects s = StartPausedGame(true, null, "StartNumEnemies=1");
+		Tap(InPauseMenu<MainMenu>(s, "MainMenu").buttons.buttonArray[1]);	// Resume
+		float closed = Time.time;
+		Assert.True(Host.RunUntil(() => !s.Pause.on && Time.timeScale == 1f, 3));
+		Assert.True(GameTests.ShootDown((EnemyController)UnityEngine.Object.FindObjectsOfType(typeof(EnemyController))[0]));
+		Assert.True(Host.RunUntil(() => s.GC.waveEndTime > 0, 3));
+		Assert.True(s.GC.waveEndTime < closed + 3);
+		Host.Run(4);
+		Host.Tap(new Vector2(780, 460));
+		Assert.False(s.Pause.on);
 	}
 }
