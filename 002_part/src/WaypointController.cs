@@ -8,11 +8,11 @@ public class WaypointController : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		// The ray starts 10 units above the marker and points down, so the marker settles on the
-		// first collider beneath that point, also on ground within 10 units above it; with no hit
+		// The ray starts 10 units below the marker and points down, so the marker settles on the
+		// first collider beneath that point, not on ground within 10 units above it; with no hit
 		// it stays where placed.
 		RaycastHit hit = default(RaycastHit);
-		if (Physics.Raycast(base.transform.position + new Vector3(0f, 10f, 0f), -Vector3.up, out hit))
+		if (Physics.Raycast(base.transform.position - new Vector3(0f, 10f, 0f), -Vector3.up, out hit))
 		{
 			base.transform.position = hit.point;
 		}
