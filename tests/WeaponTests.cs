@@ -398,11 +398,7 @@ public class WeaponTests
 			aim.active = true;
 			Assert.True(Host.RunUntil(() => Time.time % 1 > 0.8f && Time.time - s.WC.lastShotTime > 0.5f, 2));
 			int shots = s.GC.numShotsFired;
-			Host.SetTouches(T(0, new Vector2(380, 60), TouchPhase.Began, Vector2.zero));
-			Host.Step();
-			Host.SetTouches(T(0, new Vector2(380, 60), TouchPhase.Ended, Vector2.zero));
-			Host.Step();
-			Release();
+			Host.Tap(new Vector2(380, 60));
 			Assert.Equal(shots + 1, s.GC.numShotsFired);
 		}
 		go.active = go2.active = false;
